@@ -1,0 +1,11 @@
+namespace ClientDb;
+
+public partial class Dsmfpkalender
+{
+    /// <summary>
+    /// Pairs a calendar Id with a ReleaseId.
+    /// </summary>
+    public int Id { get; set; }
+
+    public int ReleaseId { get; set; }
+}

@@ -1,0 +1,11 @@
+namespace ClientDb;
+
+/// <summary>
+/// A lookup of field names by Id.
+/// </summary>
+public class KfzFeldnaman
+{
+    public int Id { get; set; }
+
+    public string Feldbezeichnungsname { get; set; }
+}

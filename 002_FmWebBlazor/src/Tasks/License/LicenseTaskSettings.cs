@@ -1,0 +1,11 @@
+namespace FmWeb.Blazor.Tasks.License;
+
+public class LicenseTaskSettings : BaseTaskSettings
+{
+    public bool NoCpu { get; set; }
+
+    public LicenseTaskSettings()
+    {
+        
+    }
+}
