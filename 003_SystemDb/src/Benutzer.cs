@@ -59,7 +59,7 @@ public class Benutzer
 
     public bool? CioIsDispo { get; set; }
 
-    public bool? CioIsWellano { get; set; }
+    public bool? CioIsGse { get; set; }
 
     public string? Hinweise { get; set; }
 

@@ -5,6 +5,8 @@ namespace FmWeb.Blazor.Hubs
 
     public class NewReservationHub : Hub
     {
+        public const string Path = "/newreservationhub";
+
         public async Task Broadcast(string message)
         {
             await Clients.All.SendAsync("Broadcast", message);

@@ -77,6 +77,12 @@ public partial class UserLayout
         NavigationManager.NavigateTo("/", true);
     }
 
+    private void SetCulture(string culture)
+    {
+        var redirectUri = "/" + NavigationManager.ToBaseRelativePath(NavigationManager.Uri);
+        NavigationManager.NavigateTo($"/Culture/SetCulture?culture={Uri.EscapeDataString(culture)}&redirectUri={Uri.EscapeDataString(redirectUri)}", true);
+    }
+
     public UserIdentity? Identity;
 
     public FmWeb.Blazor.Models.FmSettings? FmSettings;

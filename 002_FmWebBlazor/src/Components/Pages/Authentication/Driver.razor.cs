@@ -88,7 +88,14 @@ namespace FmWeb.Blazor.Components.Pages.Authentication
                 {
                     // Masked input labelled Passwort, two-way bound to LoginModel.Password; every
                     // key release is forwarded to OnKeyUp.
-                    __Blazor.FmWeb.Blazor.Components.Pages.Authentication.Driver.TypeInference.CreateMudTextField_0(__builder, 31, 32, "Passwort", 33, global::MudBlazor.Variant.Text, 34, global::MudBlazor.InputType.Password, 35, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, OnKeyUp), 36, LoginModel.Password, 37, Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, (string __value) => LoginModel.Password = __value, LoginModel.Password)));
+                    __builder.OpenComponent<global::MudBlazor.MudTextField<string>>(31);
+                    __builder.AddComponentParameter(32, "Label", "Passwort");
+                    __builder.AddComponentParameter(33, "Variant", global::MudBlazor.Variant.Text);
+                    __builder.AddComponentParameter(34, "InputType", global::MudBlazor.InputType.Password);
+                    __builder.AddComponentParameter(35, "OnKeyUp", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<global::Microsoft.AspNetCore.Components.Web.KeyboardEventArgs>(this, OnKeyUp));
+                    __builder.AddComponentParameter(36, "Value", LoginModel.Password);
+                    __builder.AddComponentParameter(37, "ValueChanged", Microsoft.AspNetCore.Components.EventCallback.Factory.Create<string>(this, Microsoft.AspNetCore.Components.CompilerServices.RuntimeHelpers.CreateInferredEventCallback(this, (string __value) => LoginModel.Password = __value, LoginModel.Password)));
+                    __builder.CloseComponent();
                 }
                 __builder.AddMarkupContent(38, "<br>\r\n    ");
                 __builder.OpenComponent<global::MudBlazor.MudButton>(39);

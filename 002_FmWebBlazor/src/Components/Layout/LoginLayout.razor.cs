@@ -5,7 +5,7 @@ using MudBlazor;
 
 namespace FmWeb.Blazor.Components.Layout;
 
-public class MainLayout : LayoutComponentBase
+public class LoginLayout : LayoutComponentBase
 {
     private MudBlazorAdminDashboard _theme = new();
 
@@ -21,6 +21,8 @@ public class MainLayout : LayoutComponentBase
         builder.CloseComponent();
         builder.AddMarkupContent(4, "\r\n");
         builder.OpenComponent<MudSnackbarProvider>(5);
+        builder.CloseComponent();
+        builder.OpenComponent<MudPopoverProvider>(39);
         builder.CloseComponent();
         builder.AddMarkupContent(6, "\r\n\r\n");
 

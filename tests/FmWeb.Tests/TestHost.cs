@@ -1,0 +1,76 @@
+using BlazorDownloadFile;
+using Bunit;
+using ClientDb;
+using FmWeb.Blazor.Auth;
+using FmWeb.Blazor.Interfaces;
+using FmWeb.Blazor.Services;
+using FmWeb.Blazor.Shared;
+using Microsoft.AspNetCore.Components.Authorization;
+using Microsoft.AspNetCore.Components.Server.ProtectedBrowserStorage;
+using Microsoft.AspNetCore.DataProtection;
+using Microsoft.EntityFrameworkCore;
+using Microsoft.Extensions.Configuration;
+using Microsoft.Extensions.DependencyInjection;
+using Microsoft.Extensions.Logging;
+using MudBlazor.Services;
+using SystemDb;
+
+namespace FmWeb.Tests;
+
+/// <summary>
+/// Registers the services as Program.cs does, on SQLite files of its own (through the SQL Server
+/// stand-in), with browser storage and JS answered by bUnit.
+/// </summary>
+public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
+{
+    protected readonly string Folder = System.IO.Path.Combine(System.IO.Path.GetTempPath(), "fmweb-tests", Guid.NewGuid().ToString("N"));
+
+    protected TestHost()
+    {
+        Directory.CreateDirectory(Folder);
+        Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
+        {
+            ["ConnectionStrings:FpSystemContext"] = $"Data Source={Folder}/FpSystem.db",
+            ["ConnectionStrings:TenantContextTemplate"] = $"Data Source={Folder}/Flottenmanager{{0}}.db",
+            ["ServerUrl"] = "http://127.0.0.1:5000",
+        }).Build();
+        JSInterop.Mode = JSRuntimeMode.Loose;
+        Services.AddSingleton(Configuration);
+        Services.AddLogging();
+        Services.AddMudServices();
+        Services.AddDbContext<FpSystemContext>(options => options.UseSqlServer(Configuration.GetConnectionString("FpSystemContext")));
+        Services.AddScoped<IUserService, UserService>();
+        Services.AddScoped<CustomAuthStateProvider>();
+        Services.AddScoped<AuthenticationStateProvider>(services => services.GetRequiredService<CustomAuthStateProvider>());
+        Services.AddCascadingAuthenticationState();
+        Services.AddScoped<IToast, Toast>();
+        Services.AddBlazorDownloadFile();
+        Services.AddSingleton(new ProtectedLocalStorage(JSInterop.JSRuntime, new EphemeralDataProtectionProvider()));
+        SystemDb = NewSystemDb();
+        SystemDb.Database.EnsureCreated();
+        TenantDb = NewTenantDb(1);
+        TenantDb.Database.EnsureCreated();
+    }
+
+    public IConfiguration Configuration { get; }
+
+    public FpSystemContext SystemDb { get; }
+
+    /// <summary>Tenant 001's database.</summary>
+    public Flottenmanager001Context TenantDb { get; }
+
+    public FpSystemContext NewSystemDb() => new(new DbContextOptionsBuilder<FpSystemContext>().UseSqlServer(Configuration.GetConnectionString("FpSystemContext")).Options);
+
+    public Flottenmanager001Context NewTenantDb(int tenantNr) => FmWeb.Blazor.Factories.DbContextFactory.GetFlottenmanager001Context(tenantNr, Configuration, LoggerFactory.Create(_ => { }));
+
+    public string Path => new Uri(Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().Uri).PathAndQuery;
+
+    Task Xunit.IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+
+    async Task Xunit.IAsyncLifetime.DisposeAsync()
+    {
+        SystemDb.Dispose();
+        TenantDb.Dispose();
+        await DisposeAsync();
+    }
+}
