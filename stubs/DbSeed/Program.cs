@@ -3,6 +3,7 @@
 // a small demo data set. Usage: dotnet run --project stubs/DbSeed [-- <data folder>]
 using ClientDb;
 using Microsoft.EntityFrameworkCore;
+using Newtonsoft.Json;
 using SystemDb;
 
 var folder = Path.GetFullPath(args.Length > 0 ? args[0] : "data");
@@ -55,6 +56,82 @@ public static class DemoData
             new Fahrer { Id = 1, Vorname = "Max", Name = "Mustermann", Kennwort = "max", Email = "max.mustermann@example.org", Handy = "0170 1111111", IdStandort = 1, Anrede = "Herr", Angelegt = now },
             new Fahrer { Id = 2, Vorname = "Erika", Name = "Musterfrau", Kennwort = "erika", Email = "erika.musterfrau@example.org", Handy = "0170 2222222", IdStandort = 1, Anrede = "Frau", ResManager = true, Angelegt = now },
             new Fahrer { Id = 3, Vorname = "Gesperrt", Name = "Fahrer", Kennwort = "gesperrt", IdStandort = 2, Fahrersperre = true, Angelegt = now });
+
+        // Vehicles: a Fuhrpark row and a Kfz row with the same Pkwnr each. Pool 1 is the general
+        // WebRes pool, pool 2 is open to the drivers with a pool right (Max).
+        tenantDb.Markens.AddRange(new Marken { Count = 1, Bezeichnung = "VW" }, new Marken { Count = 2, Bezeichnung = "Opel" });
+        tenantDb.Modelles.AddRange(new Modelle { Count = 1, Bezeichnung = "Golf" }, new Modelle { Count = 2, Bezeichnung = "Passat" }, new Modelle { Count = 3, Bezeichnung = "Astra" });
+        tenantDb.Bauartens.AddRange(new Bauarten { Count = 1, Bezeichnung = "Limousine" }, new Bauarten { Count = 2, Bezeichnung = "Kombi" });
+        tenantDb.Pools.AddRange(new Pool { Id = 1, Bezeichnung = "WebRes", Angelegt = now }, new Pool { Id = 2, Bezeichnung = "Zentrale", Angelegt = now });
+        tenantDb.FahrerFahrzeugPools.Add(new FahrerFahrzeugPool { FahrerId = 1, FahrzeugPoolId = 2, Geaendert = now });
+        AddVehicle(tenantDb, 101, "HH-FM 101", 1, 1, 1, 1, 5, 12500);
+        AddVehicle(tenantDb, 102, "HH-FM 102", 1, 2, 2, 1, 5, 48200);
+        AddVehicle(tenantDb, 103, "HH-FM 103", 2, 3, 2, 2, 5, 30100);
+        tenantDb.WebResCountries.AddRange(new WebResCountry { Id = 1, Name = "Deutschland", Code = "DE" }, new WebResCountry { Id = 2, Name = "Österreich", Code = "AT" });
+        tenantDb.Kostenstellens.AddRange(new Kostenstellen { Id = 1, Bezeichnung = "100 Vertrieb" }, new Kostenstellen { Id = 2, Bezeichnung = "200 Technik" });
+
+        // Driving-service order (FDA) lookups and captions.
+        tenantDb.Fachbereiches.AddRange(new Fachbereich { Id = 1, Bezeichnung = "Verwaltung" }, new Fachbereich { Id = 2, Bezeichnung = "Technik" });
+        tenantDb.Startortes.AddRange(new Startorte { Id = 1, Bezeichnung = "Hauptgebäude" }, new Startorte { Id = 2, Bezeichnung = "Werk 2" });
+        tenantDb.Reisezweckes.AddRange(new Reisezwecke { Id = 1, Bezeichnung = "Kundentermin" }, new Reisezwecke { Id = 2, Bezeichnung = "Schulung" });
+        tenantDb.FdaOptionTextes.AddRange(new FdaOptionTexte { Id = 1, Bezeichnung = "Kindersitz" }, new FdaOptionTexte { Id = 2, Bezeichnung = "Großes Gepäck" });
+        var captions = new[] { "Fachbereich", "Ansprechpartner", "Telefon", "Zimmer", "Datum Beginn", "Datum Ende", "Abfahrtszeit", "Startort", "Fahrziel", "PLZ / Ort", "Straße / Nr.", "Abfahrtsort", "Hinweis", "Reisezweck", "Hinweis Reisezweck", "Veranstaltung Beginn", "Veranstaltung Ende", "Rückkehr" };
+        tenantDb.FdaForms.AddRange(captions.Select((caption, i) => new FdaForm { Id = i + 1, Keyname = $"FDA_KEY_CAP_DE_{i}", Caption = caption }));
+        tenantDb.FdaForms.AddRange(
+            new FdaForm { Id = 101, Keyname = "FDA_KEY_OPT_DE_0", Caption = "Mit Kraftfahrer" },
+            new FdaForm { Id = 102, Keyname = "FDA_KEY_OPT_DE_1", Caption = "Selbstfahrer" },
+            new FdaForm { Id = 103, Keyname = "FDA_KEY_OPT_DE_4", Caption = "Unterlagen" },
+            new FdaForm { Id = 104, Keyname = "FDA_KEY_OPT_DE_5", Caption = "Kein Kraftfahrereinsatz" });
+
+        // Mail templates of the WebRes area (Bereich 10) and the settings that use them.
+        tenantDb.EmailVorlagens.AddRange(
+            new EmailVorlagen { Id = 1, Bereich = 10, BereichName = "WebRes", Typ = 1, Format = "HTML", Betreff = "Neue Reservierungsanfrage", Bodytext = "<p>{fahrername} ({reservierertelefon}) möchte {kennzeichen} von {startzeitpunkt} bis {endzeitpunkt} nach {zielort} reservieren.</p><p>{bestaetigen} {ablehnen} {bearbeiten}</p>" },
+            new EmailVorlagen { Id = 2, Bereich = 10, BereichName = "WebRes", Typ = 2, Format = "HTML", Betreff = "Antwort auf Ihre Reservierung", Bodytext = "<p>Hallo {fahrername}, Ihre Reservierung {reservierungsnummer} ({kennzeichen}, {startzeitpunkt}) wurde von {verantwortlicher} bearbeitet: {status}.</p>" },
+            new EmailVorlagen { Id = 3, Bereich = 10, BereichName = "WebRes", Typ = 3, Format = "HTML", Betreff = "Mitfahrt", Bodytext = "<p>{mitfahrername} fährt bei {fahrername} mit ({kennzeichen}, {startzeitpunkt}).</p>" },
+            new EmailVorlagen { Id = 4, Bereich = 10, BereichName = "WebRes", Typ = 4, Format = "HTML", Betreff = "Fahrt abgesagt", Bodytext = "<p>Hallo {mitfahrername}, die Fahrt von {fahrername} am {startzeitpunkt} wurde abgesagt ({status}).</p>" },
+            new EmailVorlagen { Id = 5, Bereich = 1, BereichName = "Flottenmanager", Typ = 1, Format = "HTML", Betreff = "TÜV fällig", Bodytext = "<p>Für {kennzeichen} ist der TÜV fällig.</p>" });
+        tenantDb.Konfigurations.Add(new ClientDb.Konfiguration
+        {
+            Key = "WebResSettings",
+            Geaendert = now,
+            Value = JsonConvert.SerializeObject(new
+            {
+                CanReserveForFutureInDays = 90,
+                ShowReservationsFFutureInDays = 90,
+                ShowReservationFromPastInDays = 30,
+                PoolId = 1,
+                VehicleSelectionType = 0,
+                CanAppendAppointment = true,
+                LocationIsNotOptional = true,
+                ReservationRequestMailTemplateId = 1,
+                ReservationAnswerMailTemplateId = 2,
+                AppendReservationMailTemplateId = 3,
+                DriverRejectReservationWithAdditionalDriversMailTemplateId = 4,
+                ShouldSendReservationRequestMail = true,
+                ShouldSendReservationAnswerMail = true,
+                ShouldSendAppendReservationMail = true,
+                ShouldSendDriverRejectReservationWithAdditionalDrivers = true,
+                HasDrivingServiceRequest = true,
+                MinTimeInFutureInMinutesForReservation = 30,
+                ShowVehicleUtilisation = true,
+            }),
+        });
+
+        // Reservations: own and ride-share rides of Max, an open request with a driving-service
+        // order, and past trips for the logbook.
+        var today = DateTime.Today;
+        tenantDb.Fahrdienstauftrags.Add(new Fahrdienstauftrag { Id = 1, IdFachbereich = 1, IdStartorte = 1, IdReisezwecke = 1, Ansprechpartner = "Max Mustermann", Telefon = "0170 1111111", DateStart = today.AddDays(3), DateEnde = today.AddDays(3), Fahrziel = "Hamburg Messe", Angelegt = now, DurchIdFahrer = 1 });
+        tenantDb.Kalenders.AddRange(
+            new Kalender { EventId = 1, IdFahrer = 1, ResDurch = 1, IdFuhrpark = 101, StartDateTime = today.AddDays(1).AddHours(8), EndDateTime = today.AddDays(1).AddHours(17), Subject = "Kundentermin", Location = "Berlin", Country = "Deutschland", CountPassenger = 1, AdditionalDriverIds = "[2]", ResStatus = 5, ResAntwortDurch = 2, IdKostenstellen = 1, Created = now },
+            new Kalender { EventId = 2, IdFahrer = 1, ResDurch = 1, IdFuhrpark = 102, StartDateTime = today.AddDays(3).AddHours(9), EndDateTime = today.AddDays(3).AddHours(15), Subject = "Messe", Location = "Hamburg", Country = "Deutschland", CountPassenger = 0, ResStatus = 1, IdFda = 1, IdKostenstellen = 2, Created = now },
+            new Kalender { EventId = 3, IdFahrer = 1, ResDurch = 1, IdFuhrpark = 101, StartDateTime = today.AddDays(-2).AddHours(8), EndDateTime = today.AddDays(-2).AddHours(12), Subject = "Werkstattfahrt", Location = "Hamburg", Country = "Deutschland", ResStatus = 5, KmStart = 12300, KmEnde = 12380, Created = now },
+            new Kalender { EventId = 4, IdFahrer = 2, ResDurch = 2, IdFuhrpark = 103, StartDateTime = today.AddDays(2).AddHours(10), EndDateTime = today.AddDays(2).AddHours(16), Subject = "Schulung", Location = "Bremen", Country = "Deutschland", ResStatus = 5, Created = now });
         tenantDb.SaveChanges();
+    }
+
+    private static void AddVehicle(Flottenmanager001Context tenantDb, int pkwnr, string plate, int brand, int model, int bodyType, int pool, int seats, int km)
+    {
+        tenantDb.Fuhrparks.Add(new Fuhrpark { Pkwnr = pkwnr, Knummer = plate, Fahrzeugpool = pool, IdStandort = 1, Sitzplaetze = seats, AktKm = km, Erstzulassung = DateTime.Today.AddYears(-2) });
+        tenantDb.Kfzs.Add(new Kfz { Pkwnr = pkwnr, IdMarken = brand, IdModelle = model, IdBauarten = bodyType });
     }
 }

@@ -38,6 +38,24 @@ namespace Syncfusion.Blazor
             return value?.ToString() ?? "";
         }
 
+        /// <summary>Writes text into the property at the path, converted to the property's type.</summary>
+        public static void Set(object item, string path, string text)
+        {
+            var names = path.Split('.');
+            for (var i = 0; i < names.Length - 1 && item != null; i++)
+            {
+                item = item.GetType().GetProperty(names[i])?.GetValue(item);
+            }
+            var property = item?.GetType().GetProperty(names[^1]);
+            if (property == null)
+            {
+                return;
+            }
+            var target = Nullable.GetUnderlyingType(property.PropertyType) ?? property.PropertyType;
+            object value = string.IsNullOrEmpty(text) && target != typeof(string) ? null : Convert.ChangeType(text, target, CultureInfo.InvariantCulture);
+            property.SetValue(item, value);
+        }
+
         /// <summary>Converts a field value to T (int to int?, short to int, text to number ...).</summary>
         public static T ConvertTo<T>(object value)
         {

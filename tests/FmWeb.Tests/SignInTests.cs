@@ -104,7 +104,7 @@ public class SignInTests : TestHost
         var layout = Render<UserLayout>();
         layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
         layout.Find(".mud-avatar").Click();
-        layout.FindAll(".mud-list-item").Single(i => i.TextContent.Contains("Logout")).Click();
+        layout.WaitForElements(".mud-list-item").Single(i => i.TextContent.Contains("Logout")).Click();
         Assert.Equal("/", Path);
         var state = await auth.GetAuthenticationStateAsync();
         Assert.Empty(state.User.Identities.OfType<UserIdentity>());
@@ -117,7 +117,7 @@ public class SignInTests : TestHost
         var layout = Render<UserLayout>();
         layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
         layout.Find(".mud-menu button").Click();
-        layout.FindAll(".mud-list-item").Single(i => i.TextContent.Contains("Deutsch")).Click();
+        layout.WaitForElements(".mud-list-item").Single(i => i.TextContent.Contains("Deutsch")).Click();
         Assert.Equal("/Culture/SetCulture?culture=de-DE&redirectUri=%2F", Path);
 
         var controller = new CultureController { ControllerContext = new ControllerContext { HttpContext = new DefaultHttpContext() } };

@@ -65,10 +65,44 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
 
     public string Path => new Uri(Services.GetRequiredService<Microsoft.AspNetCore.Components.NavigationManager>().Uri).PathAndQuery;
 
+    /// <summary>
+    /// Serves NewReservationHub on a loopback port, as Program maps it, and points the navigation
+    /// base there, so that DriverLayout's hub connection reaches it.
+    /// </summary>
+    protected async Task<Microsoft.AspNetCore.Builder.WebApplication> StartHub()
+    {
+        var builder = Microsoft.AspNetCore.Builder.WebApplication.CreateBuilder();
+        Microsoft.AspNetCore.Hosting.HostingAbstractionsWebHostBuilderExtensions.UseUrls(builder.WebHost, "http://127.0.0.1:0");
+        builder.Services.AddSignalR();
+        var app = builder.Build();
+        Microsoft.AspNetCore.Builder.HubEndpointRouteBuilderExtensions.MapHub<FmWeb.Blazor.Hubs.NewReservationHub>(app, FmWeb.Blazor.Hubs.NewReservationHub.Path);
+        await app.StartAsync();
+        HubBase = app.Urls.First() + "/";
+        Services.AddSingleton<Microsoft.AspNetCore.Components.NavigationManager>(new TestNavigationManager(HubBase));
+        return app;
+    }
+
+    public string HubBase { get; private set; }
+
+    private class TestNavigationManager : Microsoft.AspNetCore.Components.NavigationManager
+    {
+        public TestNavigationManager(string baseUri) => Initialize(baseUri, baseUri);
+
+        protected override void NavigateToCore(string uri, Microsoft.AspNetCore.Components.NavigationOptions options)
+        {
+            Uri = ToAbsoluteUri(uri).ToString();
+            NotifyLocationChanged(false);
+        }
+    }
+
     Task Xunit.IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+
+    /// <summary>Runs before the test's databases and services are disposed.</summary>
+    protected virtual Task Cleanup() => Task.CompletedTask;
 
     async Task Xunit.IAsyncLifetime.DisposeAsync()
     {
+        await Cleanup();
         SystemDb.Dispose();
         TenantDb.Dispose();
         await DisposeAsync();

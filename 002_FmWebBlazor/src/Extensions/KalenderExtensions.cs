@@ -136,6 +136,7 @@ public static class KalenderExtensions
             me.Fuhrpark = await tenantDb.Fuhrparks.FirstAsync(x => x.Pkwnr == me.IdFuhrpark.Value);
         }
 
+        me.Fahrer ??= me.IdFahrer == null ? null : await tenantDb.Fahrers.FindAsync(me.IdFahrer.Value);
         var manager = await tenantDb.Fahrers.FindAsync(changedBy);
         if (settings.ShouldSendReservationAnswerMail)
         {
@@ -154,7 +155,7 @@ public static class KalenderExtensions
             {
                 var additionalDriver = await tenantDb.Fahrers.FindAsync(additionalDriverId);
                 await SendDriverRejectReservationWithAdditionalDriverMail(me.Fuhrpark, me, me.Fahrer,
-                    additionalDriver, newState, settings, tenantDb, configuration);
+                    additionalDriver, newState, settings, tenantDb, configuration, tenantId);
             }
         }
     }
@@ -178,7 +179,7 @@ public static class KalenderExtensions
     private static async Task SendDriverRejectReservationWithAdditionalDriverMail(Fuhrpark fuhrpark,
         Kalender kalender,
         Fahrer fahrer, Fahrer mitfahrer, ReservationState webResState, WebResSettings settings,
-        Flottenmanager001Context tenantDb, IConfiguration configuration)
+        Flottenmanager001Context tenantDb, IConfiguration configuration, int tenantId)
     {
         // A template id of 0 turns this mail off; any other id must exist, or FirstAsync throws.
         if (settings.DriverRejectReservationWithAdditionalDriversMailTemplateId == 0)
@@ -188,12 +189,9 @@ public static class KalenderExtensions
 
         var mailTemplate = await tenantDb.EmailVorlagens.FirstAsync(x =>
             x.Id == settings.DriverRejectReservationWithAdditionalDriversMailTemplateId);
-        // The co-driver mail always uses language id 1, whereas the answer mail passes tenantId in
-        // that argument position.
-        var neededLanguageId = 1;
         var emailText = Blazor.Helpers.MailHelper.FillMailTextmarks(mailTemplate.Bodytext, fuhrpark, kalender,
             fahrer, mitfahrer, null, webResState,
-            Convert.ToInt32(neededLanguageId), configuration);
+            tenantId, configuration);
         var email = new Email()
         {
             Betreff = mailTemplate.Betreff,

@@ -364,7 +364,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes
                 {
                     // Subscribe before the first load so a broadcast that arrives while the lists
                     // are loading still causes a reload and is not lost.
-                    _newReservationConnection = DriverLayout.NewReservationHub.On<string>("Broadcast", ReloadOpenReservationsAndCount);
+                    _newReservationConnection = DriverLayout.NewReservationHub.On<string>("Broadcast", message => InvokeAsync(() => ReloadOpenReservationsAndCount(message)));
                     await LoadAllOpenReservations();
                     await LoadAllReservations();
                 }
@@ -387,7 +387,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes
         {
             // Reservations where the current user is the main driver. IdFahrer.Value in the filter
             // is translated to SQL, so rows with a null driver simply do not match.
-            var ownReservations = await GetNewTenantDbContext("LoadAllOwnReservations").Kalenders.IncludeAllNeededProportiesForGrid().AddReservationFilterForPastSettings(DriverLayout.WebResSettings).Where(x => x.IdFahrer.Value == Identity.Id).ToListAsync();
+            var ownReservations = await GetNewTenantDbContext("LoadAllOwnReservations").Kalenders.AsNoTracking().IncludeAllNeededProportiesForGrid().AddReservationFilterForPastSettings(DriverLayout.WebResSettings).Where(x => x.IdFahrer.Value == Identity.Id).ToListAsync();
             this.ownReservations = ownReservations;
         }
 
@@ -417,7 +417,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes
             var newTenantDb = GetNewTenantDbContext("LoadAllOpenReservations");
             var openReservationsCount = await newTenantDb.Kalenders.CountAsync(x => x.ResStatus == (int)ReservationState.New);
             await DriverLayout.UpdateOpenReservationsCount();
-            var openReservations = await GetNewTenantDbContext("LoadAllOpenReservations").Kalenders.IncludeAllNeededProportiesForGrid().AddReservationFilterForPastSettings(DriverLayout.WebResSettings).Where(x => x.ResStatus == (int)ReservationState.New).ToListAsync();
+            var openReservations = await GetNewTenantDbContext("LoadAllOpenReservations").Kalenders.AsNoTracking().IncludeAllNeededProportiesForGrid().AddReservationFilterForPastSettings(DriverLayout.WebResSettings).Where(x => x.ResStatus == (int)ReservationState.New).ToListAsync();
             this.openReservations = openReservations;
         }
 
@@ -480,6 +480,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes
             FdaOptionTextes = fahrdienstauftragOptionTextes;
             DialogParameters parameters = new DialogParameters();
             parameters.Add("FachbereichDropdownValues", FachbereichDropdownValues);
+            parameters.Add("StartortDropdownValues", StartortDropdownValues);
             parameters.Add("ReisezweckDropdownValues", ReisezweckDropdownValues);
             parameters.Add("FahrdienstauftragToDisplay", fahrdienstauftragToDisplay);
             parameters.Add("FdaForms", FdaForms);
@@ -490,11 +491,11 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes
                 CloseButton = true,
                 MaxWidth = MaxWidth.Large,
                 FullWidth = true,
-                DisableBackdropClick = true,
+                BackdropClick = false,
                 Position = DialogPosition.TopCenter
             });
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 await tenantDb.SaveChangesAsync();
                 StateHasChanged();

@@ -171,7 +171,7 @@ public class Profile : FmWeb.Blazor.Shared.Drivers.DriverIdentityComponentBase
 
         _currentDriver.Kennwort = newPassword.Value;
         await _tenantDb.SaveChangesAsync();
-        Toast.ShowError("Passwort wurde geändert.");
+        Toast.ShowSuccess("Passwort wurde geändert.");
         isPasswordProcessing = false;
     }
 
