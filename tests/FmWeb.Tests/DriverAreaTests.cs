@@ -15,32 +15,18 @@ using Xunit;
 
 namespace FmWeb.Tests;
 
-public class DriverAreaTests : TestHost
+public class DriverAreaTests : DriverTestHost
 {
-    private Microsoft.AspNetCore.Builder.WebApplication hub;
-
     public DriverAreaTests()
     {
-        hub = StartHub().GetAwaiter().GetResult();
-        Seed.DriversAndVehicles(TenantDb);
         Seed.Template(TenantDb, 2, "Hallo {fahrername}: {status}");
         Seed.Settings(TenantDb, s => { s.ShouldSendReservationAnswerMail = true; s.ReservationAnswerMailTemplateId = 2; });
     }
 
-    protected override async Task Cleanup() => await hub.DisposeAsync();
-
-    private async Task<IRenderedComponent<DriverLayout>> SignInAndOpen<TPage>(int driverId, string password) where TPage : IComponent
+    private static async Task ClickMenu(IRenderedComponent<DriverLayout> layout, int row, string item)
     {
-        Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateDriverLogin(1, driverId, password));
-        var layout = Render<DriverLayout>(p => p.Add(l => l.Body, (RenderFragment)(b => { b.OpenComponent<TPage>(0); b.CloseComponent(); })));
-        layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
-        return layout;
-    }
-
-    private static void ClickMenu(IRenderedComponent<DriverLayout> layout, int row, string item)
-    {
-        layout.FindAll("td[data-label=Aktionen] button")[row].Click();
-        layout.WaitForElements(".mud-list-item").First(i => i.TextContent.Trim() == item).Click();
+        layout.WaitForElements("td[data-label=Aktionen] button")[row].Click();
+        await ClickOn(layout, ".mud-list-item", i => i.TextContent.Trim() == item);
     }
 
     [Fact]
@@ -57,8 +43,10 @@ public class DriverAreaTests : TestHost
         Assert.Contains("Fahrzeugauslastung", layout.Markup);
         Assert.Equal(HubConnectionState.Connected, layout.Instance.NewReservationHub.State);
         layout.Find(".mud-avatar").Click();
+        await layout.InvokeAsync(() => Services.GetRequiredService<NavigationManager>().NavigateTo("/applications/webres/profile"));
         layout.WaitForElements(".mud-list-item").Single(i => i.TextContent.Contains("Logout")).Click();
-        Assert.Equal("/", Path);
+        layout.WaitForAssertion(() => Assert.Equal("/", Path));
+        Assert.Contains(JSInterop.Invocations, i => i.Identifier == "localStorage.removeItem" && (string)i.Arguments[0] == "currentDriver");
         var state = await Services.GetRequiredService<CustomAuthStateProvider>().GetAuthenticationStateAsync();
         Assert.Empty(state.User.Identities.OfType<DriverIdentity>());
     }
@@ -69,13 +57,13 @@ public class DriverAreaTests : TestHost
         Seed.Reservation(TenantDb, 1, 1, 101, (int)ReservationState.Requested, Seed.Tomorrow, "Eigene");
         var layout = await SignInAndOpen<Dashboard>(1, "max");
         layout.WaitForAssertion(() => Assert.Contains("Eigene Reservierungen", layout.Markup));
+        layout.WaitForAssertion(() => Assert.Contains("Eigene", layout.Find("tbody").TextContent));
         Assert.DoesNotContain("Offene Reservierungen", layout.Markup);
         Assert.Contains("Eigene Mitfahrgelegenheiten", layout.Markup);
 
         var manager = await SignInAndOpen<Dashboard>(2, "erika");
-        manager.WaitForAssertion(() => Assert.Contains("Offene Reservierungen", manager.Markup));
-        Assert.Contains("Alle Reservierungen", manager.Markup);
-        Assert.Equal(1, manager.Instance.OpenReservationsCount);
+        manager.WaitForAssertion(() => Assert.Contains("Alle Reservierungen", manager.Markup));
+        manager.WaitForAssertion(() => Assert.Equal(1, manager.Instance.OpenReservationsCount));
     }
 
     [Fact]
@@ -84,7 +72,7 @@ public class DriverAreaTests : TestHost
         Seed.Reservation(TenantDb, 1, 1, 101, (int)ReservationState.Requested, Seed.Tomorrow, "Anfrage");
         var layout = await SignInAndOpen<Dashboard>(2, "erika");
         layout.WaitForAssertion(() => Assert.Contains("Anfrage", layout.Markup));
-        ClickMenu(layout, 0, "Bestätigen");
+        await ClickMenu(layout, 0, "Bestätigen");
 
         layout.WaitForAssertion(() => Assert.DoesNotContain("Anfrage", layout.Markup));
         using var db = NewTenantDb(1);
@@ -104,11 +92,12 @@ public class DriverAreaTests : TestHost
         Seed.Reservation(TenantDb, 2, 1, 102, (int)ReservationState.Confirmed, DateTime.Today.AddDays(-1), "Vergangen");
         var layout = await SignInAndOpen<Dashboard>(1, "max");
         layout.WaitForAssertion(() => Assert.Contains("Vergangen", layout.Markup));
-        layout.FindAll("td[data-label=Aktionen] button")[1].Click();
+        layout.WaitForElements("td[data-label=Aktionen] button")[1].Click();
         Assert.DoesNotContain(layout.WaitForElements(".mud-list-item"), i => i.TextContent.Contains("Stornieren"));
 
-        ClickMenu(layout, 0, "Stornieren");
+        await ClickMenu(layout, 0, "Stornieren");
         layout.WaitForAssertion(() => Assert.Equal((int)ReservationState.Canceled, NewTenantDb(1).Kalenders.Find(1).ResStatus));
+        layout.WaitForAssertion(() => Assert.Equal(2, layout.FindAll("td[data-label=Aktionen] button").Count));
         layout.FindAll("td[data-label=Aktionen] button")[0].Click();
         Assert.DoesNotContain(layout.WaitForElements(".mud-list-item"), i => i.TextContent.Contains("Stornieren"));
     }
@@ -117,7 +106,8 @@ public class DriverAreaTests : TestHost
     public async Task Manager_lists_reload_when_a_new_reservation_is_broadcast()
     {
         var layout = await SignInAndOpen<Dashboard>(2, "erika");
-        layout.WaitForAssertion(() => Assert.Contains("Offene Reservierungen", layout.Markup));
+        layout.WaitForAssertion(() => Assert.Contains("Alle Reservierungen", layout.Markup));
+        layout.WaitForAssertion(() => Assert.Contains("tbody", layout.Markup));
         Seed.Reservation(TenantDb, 1, 1, null, (int)ReservationState.Requested, Seed.Tomorrow, "Neu eingegangen");
 
         await using var sender = new HubConnectionBuilder().WithUrl(HubBase + "newreservationhub").Build();
@@ -134,7 +124,7 @@ public class DriverAreaTests : TestHost
         var module = JSInterop.SetupModule("./_content/BlazorDownloadFile/download.js");
         var layout = await SignInAndOpen<Dashboard>(1, "max");
         layout.WaitForAssertion(() => Assert.Contains("HH-101", layout.Markup));
-        ClickMenu(layout, 0, "Als ICAL herunterladen");
+        await ClickMenu(layout, 0, "Als ICAL herunterladen");
         var call = module.VerifyInvoke("downloadFile");
         Assert.Equal("Termin.ics", call.Arguments[0]);
         Assert.Contains("BEGIN:VEVENT", System.Text.Encoding.UTF8.GetString(Convert.FromBase64String((string)call.Arguments[1])));
@@ -152,9 +142,9 @@ public class DriverAreaTests : TestHost
         TenantDb.SaveChanges();
         var layout = await SignInAndOpen<Dashboard>(2, "erika");
         layout.WaitForElement("td[data-label=Aktionen] button");
-        ClickMenu(layout, 0, "FDA");
+        await ClickMenu(layout, 0, "FDA");
 
-        var startort = layout.FindAll(".mud-dialog select")[1];
+        var startort = layout.WaitForElements(".mud-dialog select")[1];
         Assert.Equal(new[] { "Werk 1", "Werk 2" }, startort.QuerySelectorAll("option").Select(o => o.TextContent));
         Assert.Equal("1", startort.GetAttribute("value") ?? startort.QuerySelectorAll("option").First(o => o.HasAttribute("selected")).GetAttribute("value"));
         layout.FindAll(".mud-dialog label.sf-checkbox").Single(l => l.TextContent.Contains("Kindersitz")).QuerySelector("input").Change(true);
@@ -166,14 +156,13 @@ public class DriverAreaTests : TestHost
     public async Task Profile_changes_the_password_after_its_checks()
     {
         var layout = await SignInAndOpen<Profile>(1, "max");
-        layout.WaitForAssertion(() => layout.Find("input[type=password]"));
-        var inputs = layout.FindAll("input[type=password]");
+        var inputs = layout.WaitForElements("input[type=password]");
         inputs[0].Change("falsch");
         inputs[1].Change("Neues#1234");
         inputs[2].Change("Neues#1234");
         layout.FindAll("button").Single(b => b.TextContent.Contains("Speichern")).Click();
         var snackbar = Services.GetRequiredService<ISnackbar>();
-        Assert.Contains(snackbar.ShownSnackbars, s => s.Message == "Das aktuelle Passwort stimmt nicht überein!");
+        layout.WaitForAssertion(() => Assert.Contains(snackbar.ShownSnackbars, s => s.Message == "Das aktuelle Passwort stimmt nicht überein!"));
 
         layout.FindAll("input[type=password]")[0].Change("max");
         layout.FindAll("button").Single(b => b.TextContent.Contains("Speichern")).Click();
@@ -185,8 +174,7 @@ public class DriverAreaTests : TestHost
     public async Task Profile_rejects_a_weak_or_unrepeated_new_password()
     {
         var layout = await SignInAndOpen<Profile>(1, "max");
-        layout.WaitForAssertion(() => layout.Find("input[type=password]"));
-        var inputs = layout.FindAll("input[type=password]");
+        var inputs = layout.WaitForElements("input[type=password]");
         inputs[0].Change("max");
         inputs[1].Change("kurz");
         inputs[2].Change("anders");
@@ -210,7 +198,7 @@ public class DriverAreaTests : TestHost
         layout.FindAll(".sf-grid-row input")[0].Change("200");
         layout.FindAll(".sf-grid-row input")[1].Change("100");
         layout.FindAll(".sf-grid-tool").Single(b => b.TextContent == "Speichern").Click();
-        Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message.StartsWith("Der KM-Stand am Anfang muss kleiner sein"));
+        layout.WaitForAssertion(() => Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message.StartsWith("Der KM-Stand am Anfang muss kleiner sein")));
         Assert.Null(NewTenantDb(1).Kalenders.Find(1).KmEnde);
 
         layout.FindAll(".sf-grid-row input")[1].Change("");

@@ -33,13 +33,13 @@ public class SignInTests : TestHost
     }
 
     private static string[] Options(IRenderedComponent<User> page, int select) =>
-        page.FindAll("select")[select].QuerySelectorAll("option").Select(o => o.TextContent).ToArray();
+        page.WaitForElements("select").Skip(select).First().QuerySelectorAll("option").Select(o => o.TextContent).ToArray();
 
     [Fact]
     public void LoginSelection_cards_lead_to_the_driver_and_the_user_sign_in()
     {
         var page = Render<LoginSelection>();
-        page.FindAll(".mud-card")[0].Click();
+        page.WaitForElements(".mud-card")[0].Click();
         Assert.Equal("/authentication/driver", Path);
         page.FindAll(".mud-card")[1].Click();
         Assert.Equal("/authentication/user", Path);
@@ -49,8 +49,8 @@ public class SignInTests : TestHost
     public void User_sign_in_leaves_out_blocked_users_and_offers_all_tenants_without_assignments()
     {
         var page = Render<User>();
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Nord", "Süd" }, Options(page, 1)));
         Assert.Equal(new[] { "Anna", "Bernd" }, Options(page, 0));
-        Assert.Equal(new[] { "Nord", "Süd" }, Options(page, 1));
     }
 
     [Fact]
@@ -59,38 +59,38 @@ public class SignInTests : TestHost
         SystemDb.BezBenMen.AddRange(new BezBenMan { KeyBenutzer = 1, KeyMandant = 1 }, new BezBenMan { KeyBenutzer = 2, KeyMandant = 2 });
         SystemDb.SaveChanges();
         var page = Render<User>();
-        Assert.Equal(new[] { "Nord" }, Options(page, 1));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Nord" }, Options(page, 1)));
         page.FindAll("select")[0].Change("1");
-        Assert.Equal(new[] { "Süd" }, Options(page, 1));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Süd" }, Options(page, 1)));
     }
 
     [Fact]
     public void User_sign_in_with_a_wrong_password_shows_the_error_and_with_the_right_one_opens_the_dashboard()
     {
         var page = Render<User>();
-        page.Find("input[type=password]").Change("falsch");
+        page.WaitForElement("input[type=password]").Change("falsch");
         page.Find("button").Click();
-        Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == "Leider stimmen die Login Daten nicht.");
+        page.WaitForAssertion(() => Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == "Leider stimmen die Login Daten nicht."));
         Assert.NotEqual("/applications/dashboard", Path);
 
         page.Find("input[type=password]").Change("a");
         page.Find("button").Click();
-        Assert.Equal("/applications/dashboard", Path);
+        page.WaitForAssertion(() => Assert.Equal("/applications/dashboard", Path));
     }
 
     [Fact]
     public async Task Driver_sign_in_lists_unblocked_drivers_stores_the_identity_and_opens_the_dashboard()
     {
         var page = Render<Driver>();
-        Assert.Equal(new[] { "Max Muster" }, page.FindAll("select")[1].QuerySelectorAll("option").Select(o => o.TextContent));
+        page.WaitForAssertion(() => Assert.Equal(new[] { "Max Muster" }, page.FindAll("select")[1].QuerySelectorAll("option").Select(o => o.TextContent)));
 
         page.Find("input[type=password]").Input("falsch");
         page.Find("input[type=password]").KeyUp(key: "Enter");
-        Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == "Leider stimmen die Login Daten nicht.");
+        page.WaitForAssertion(() => Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == "Leider stimmen die Login Daten nicht."));
 
         page.Find("input[type=password]").Change("max");
         page.Find("button").Click();
-        Assert.Equal("/applications/webres/dashboard", Path);
+        page.WaitForAssertion(() => Assert.Equal("/applications/webres/dashboard", Path));
         Assert.Contains(JSInterop.Invocations, i => i.Identifier == "localStorage.setItem" && (string)i.Arguments[0] == "currentDriver");
         var state = await Services.GetRequiredService<CustomAuthStateProvider>().GetAuthenticationStateAsync();
         Assert.Equal(1, state.User.Identities.OfType<DriverIdentity>().Single().Id);
@@ -105,6 +105,7 @@ public class SignInTests : TestHost
         layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
         layout.Find(".mud-avatar").Click();
         layout.WaitForElements(".mud-list-item").Single(i => i.TextContent.Contains("Logout")).Click();
+        layout.WaitForAssertion(() => Assert.Contains(JSInterop.Invocations, i => i.Identifier == "localStorage.removeItem"));
         Assert.Equal("/", Path);
         var state = await auth.GetAuthenticationStateAsync();
         Assert.Empty(state.User.Identities.OfType<UserIdentity>());
@@ -118,7 +119,7 @@ public class SignInTests : TestHost
         layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
         layout.Find(".mud-menu button").Click();
         layout.WaitForElements(".mud-list-item").Single(i => i.TextContent.Contains("Deutsch")).Click();
-        Assert.Equal("/Culture/SetCulture?culture=de-DE&redirectUri=%2F", Path);
+        layout.WaitForAssertion(() => Assert.Equal("/Culture/SetCulture?culture=de-DE&redirectUri=%2F", Path));
 
         var controller = new CultureController { ControllerContext = new ControllerContext { HttpContext = new DefaultHttpContext() } };
         var result = Assert.IsType<LocalRedirectResult>(controller.SetCulture("de-DE", "/"));

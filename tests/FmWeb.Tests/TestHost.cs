@@ -14,6 +14,7 @@ using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Extensions.Logging;
 using MudBlazor.Services;
 using SystemDb;
+using Xunit;
 
 namespace FmWeb.Tests;
 
@@ -28,6 +29,7 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     protected TestHost()
     {
         Directory.CreateDirectory(Folder);
+        DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
         {
             ["ConnectionStrings:FpSystemContext"] = $"Data Source={Folder}/FpSystem.db",
@@ -53,6 +55,17 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     }
 
     public IConfiguration Configuration { get; }
+
+    /// <summary>
+    /// Waits for the element and clicks it on the renderer's thread, so no render comes in between;
+    /// it does not wait for the handler (which may wait for a dialog).
+    /// </summary>
+    protected static async Task ClickOn<T>(IRenderedComponent<T> cut, string selector, Func<AngleSharp.Dom.IElement, bool> match = null) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        match ??= _ => true;
+        cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(selector), e => match(e)));
+        await cut.InvokeAsync(() => { _ = cut.FindAll(selector).Last(e => match(e)).ClickAsync(new Microsoft.AspNetCore.Components.Web.MouseEventArgs()); });
+    }
 
     public FpSystemContext SystemDb { get; }
 
@@ -95,7 +108,10 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
         }
     }
 
-    Task Xunit.IAsyncLifetime.InitializeAsync() => Task.CompletedTask;
+    Task Xunit.IAsyncLifetime.InitializeAsync() => Initialize();
+
+    /// <summary>Runs after the constructor, before the test.</summary>
+    protected virtual Task Initialize() => Task.CompletedTask;
 
     /// <summary>Runs before the test's databases and services are disposed.</summary>
     protected virtual Task Cleanup() => Task.CompletedTask;

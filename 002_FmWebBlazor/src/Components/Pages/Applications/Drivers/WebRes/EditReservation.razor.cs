@@ -1,3 +1,17 @@
+using ClientDb;
+using FmWeb.Blazor.Extensions;
+using FmWeb.Blazor.Factories;
+using FmWeb.Blazor.Helpers;
+using FmWeb.Blazor.Interfaces;
+using FmWeb.Blazor.Models;
+using FmWeb.Blazor.Models.WebRes;
+using FmWeb.Blazor.Shared.Drivers;
+using Microsoft.AspNetCore.Components;
+using Microsoft.EntityFrameworkCore;
+using MudBlazor;
+using Syncfusion.Blazor.DropDowns;
+using Syncfusion.Blazor.Grids;
+
 namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes;
 
 [Layout(typeof(DriverLayout)), Route("/applications/webres/editReservation/{reservationId:int}")]
@@ -73,6 +87,8 @@ public partial class EditReservation : DriverIdentityComponentBase
             // Only the foreign key to the fleet entry is changed. The booking is saved later, in
             // Save.
             Reservation.IdFuhrpark = args.Data.Pkwnr;
+            Reservation.Fuhrpark = null;
+            Reservation.Kfz = null;
         }
     }
 
@@ -131,6 +147,7 @@ public partial class EditReservation : DriverIdentityComponentBase
 
     private async Task DriverChanged(ChangeEventArgs<int?, DropdownSelectItem> args)
     {
+        Reservation.Fahrer = null;
         using ClientDb.Flottenmanager001Context tenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
         ClientDb.WebResCountry selectedCountry = await tenantDb.WebResCountries.FirstAsync(x => x.Name == Reservation.Country);
         // Reloads the free vehicles because the driver is one of the filters. It reads
@@ -165,6 +182,7 @@ public partial class EditReservation : DriverIdentityComponentBase
         var parameters = new DialogParameters
             {
                 { "FachbereichDropdownValues", FachbereichDropdownValues },
+                { "StartortDropdownValues", StartortDropdownValues },
                 { "ReisezweckDropdownValues", ReisezweckDropdownValues },
                 { "FahrdienstauftragToDisplay", fahrdienstauftragToDisplay },
                 { "FdaForms", FdaForms },
@@ -177,11 +195,11 @@ public partial class EditReservation : DriverIdentityComponentBase
                 CloseButton = true,
                 MaxWidth = MaxWidth.Large,
                 FullWidth = true,
-                DisableBackdropClick = true,
+                BackdropClick = false,
                 Position = DialogPosition.TopCenter
             });
         DialogResult result = await dialog.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // Saves through the same context the dialog received as "TenantDb", so changes the
             // dialog made on entities of that context are written here. The context was created

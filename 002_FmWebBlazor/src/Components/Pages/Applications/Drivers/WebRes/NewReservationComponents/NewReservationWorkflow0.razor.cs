@@ -2,7 +2,6 @@
 
 using System.Linq.Expressions;
 using ClientDb;
-using FmWeb.Blazor.Components.Components.Widgets;
 using FmWeb.Blazor.Extensions;
 using FmWeb.Blazor.Factories;
 using FmWeb.Blazor.Helpers;

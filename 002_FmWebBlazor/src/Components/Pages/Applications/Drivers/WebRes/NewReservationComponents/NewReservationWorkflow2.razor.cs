@@ -193,7 +193,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             // An asterisk marks the destination as required, matching the rule enforced in
             // IsFirstStepValid.
             content.AddComponentParameter(37, "Placeholder", "Fahrtziel" + (settings.LocationIsNotOptional ? " *" : ""));
-            content.AddComponentParameter(38, "Type", InputType.Text);
+            content.AddComponentParameter(38, "Type", Syncfusion.Blazor.Inputs.InputType.Text);
             content.AddComponentParameter(39, "FloatLabelType", FloatLabelType.Auto);
             content.AddComponentParameter(40, "Value", kalender.Location);
             content.AddComponentParameter(41, "ValueChanged", EventCallback.Factory.Create<string>(this, value => kalender.Location = value));
@@ -222,7 +222,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             // subject
             content.OpenComponent<SfTextBox>(53);
             content.AddComponentParameter(54, "Placeholder", "Betreff");
-            content.AddComponentParameter(55, "Type", InputType.Text);
+            content.AddComponentParameter(55, "Type", Syncfusion.Blazor.Inputs.InputType.Text);
             content.AddComponentParameter(56, "FloatLabelType", FloatLabelType.Auto);
             content.AddComponentParameter(57, "Value", kalender.Subject);
             content.AddComponentParameter(58, "ValueChanged", EventCallback.Factory.Create<string>(this, value => kalender.Subject = value));
@@ -232,7 +232,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             // note
             content.OpenComponent<SfTextBox>(60);
             content.AddComponentParameter(61, "Placeholder", "Notiz");
-            content.AddComponentParameter(62, "Type", InputType.Text);
+            content.AddComponentParameter(62, "Type", Syncfusion.Blazor.Inputs.InputType.Text);
             content.AddComponentParameter(63, "FloatLabelType", FloatLabelType.Auto);
             content.AddComponentParameter(64, "Multiline", true);
             content.AddComponentParameter(65, "Value", kalender.Body);
@@ -352,7 +352,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             content.AddComponentParameter(6, "DriverIdentity", Identity);
             content.AddComponentParameter(7, "Settings", settings);
             content.AddComponentParameter(8, "ReservationToAppend", ReservationToAppend);
-            content.AddComponentParameter(9, "Fahrdienstauftrag", fahrdienstauftrag);
+            content.AddComponentParameter(9, "Fahrdienstauftrag", settings.HasDrivingServiceRequest ? fahrdienstauftrag : null);
             content.AddComponentParameter(10, "FdaOptionTextes", FdaOptionTextes);
             content.CloseComponent();
         }

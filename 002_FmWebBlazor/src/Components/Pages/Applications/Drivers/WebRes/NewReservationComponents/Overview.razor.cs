@@ -580,6 +580,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
                 if (!drivers.Contains(Kalender.IdFahrer.Value))
                 {
                     drivers.Add(Kalender.IdFahrer.Value);
+                    toUpdate.CountPassenger = (toUpdate.CountPassenger + 1);
                 }
 
                 toUpdate.AdditionalDriverIds = JsonConvert.SerializeObject(drivers);
@@ -587,11 +588,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             else
             {
                 toUpdate.AdditionalDriverIds = JsonConvert.SerializeObject(new List<int> { Kalender.IdFahrer.Value });
+                toUpdate.CountPassenger = (toUpdate.CountPassenger + 1);
             }
-
-            // The passenger count grows on every call, also when the driver was already in the
-            // list. If CountPassenger is null, the nullable addition keeps it null.
-            toUpdate.CountPassenger = (toUpdate.CountPassenger + 1);
 
             await tenantDb.SaveChangesAsync();
 
