@@ -127,6 +127,47 @@ public static class DemoData
             new Kalender { EventId = 3, IdFahrer = 1, ResDurch = 1, IdFuhrpark = 101, StartDateTime = today.AddDays(-2).AddHours(8), EndDateTime = today.AddDays(-2).AddHours(12), Subject = "Werkstattfahrt", Location = "Hamburg", Country = "Deutschland", ResStatus = 5, KmStart = 12300, KmEnde = 12380, Created = now },
             new Kalender { EventId = 4, IdFahrer = 2, ResDurch = 2, IdFuhrpark = 103, StartDateTime = today.AddDays(2).AddHours(10), EndDateTime = today.AddDays(2).AddHours(16), Subject = "Schulung", Location = "Bremen", Country = "Deutschland", ResStatus = 5, Created = now });
         tenantDb.SaveChanges();
+        FillVehicleDetails(tenantDb, today, now);
+    }
+
+    /// <summary>The lookups and records of the vehicle page's tabs (HH-FM 101 is a leasing vehicle).</summary>
+    private static void FillVehicleDetails(Flottenmanager001Context tenantDb, DateTime today, DateTime now)
+    {
+        tenantDb.Treibstoffes.AddRange(new Treibstoffe { Count = 1, Bezeichnung = "Benzin" }, new Treibstoffe { Count = 2, Bezeichnung = "Diesel" }, new Treibstoffe { Count = 12, Bezeichnung = "Elektro" });
+        foreach (var kfz in tenantDb.Kfzs)
+        {
+            kfz.IdTreibstoffe = 1;
+        }
+        tenantDb.Fuhrparks.Find(101).Leasing = true;
+        tenantDb.Fuhrparks.Find(101).IdFahrer = 1;
+        tenantDb.Adressens.AddRange(
+            new Adressen { Id = 1, Typ = 1, Name = "Leasing Nord GmbH", Ort = "Hamburg" },
+            new Adressen { Id = 2, Typ = 2, Name = "Autohaus", Name2 = "am Hafen", Strassenr = "Hafenstraße 1", Plz = "20457", Ort = "Hamburg", Telefon = "040 123456" },
+            new Adressen { Id = 3, Typ = 7, Name = "Versicherung AG", Ort = "München" });
+        tenantDb.Kfzs.Find(101).IdAdressenAutohaus = 2;
+        tenantDb.Leasings.AddRange(
+            new Leasing { Id = 1, IdFuhrpark = 101, IdAdressen = 1, VertrTyp = 2000, VertrNr = "L-2024-001", VertrStart = today.AddYears(-1), VertrEnde = today.AddYears(2), VertrBetrag = 389.50m, Angelegt = now },
+            new Leasing { Id = 2, IdFuhrpark = 101, IdAdressen = 1, VertrTyp = 1000, VertrNr = "W-2024-002", VertrStart = today.AddYears(-1), VertrEnde = today.AddYears(2), VertrBetrag = 45.00m, Angelegt = now });
+        tenantDb.Kostenartens.AddRange(new Kostenarten { Count = 1, Kostenart = "Tanken" }, new Kostenarten { Count = 2, Kostenart = "Wartung" });
+        tenantDb.Warensortes.AddRange(new Warensorte { Id = 1, Bezeichnung = "Super E10" }, new Warensorte { Id = 2, Bezeichnung = "Diesel" });
+        tenantDb.Mwsts.AddRange(new Mwst { Id = 1, MwstSatz = 19, GueltigVon = new DateTime(2007, 1, 1) }, new Mwst { Id = 2, MwstSatz = 7, GueltigVon = new DateTime(2007, 1, 1) });
+        tenantDb.StromMixes.Add(new StromMix { Count = 1, Bezeichnung = "Ökostrom", Green = true });
+        tenantDb.Beleges.Add(new Belege { Zaehler = 1, Pkwnr = 101, Belegdatum = today.AddDays(-10), IdKostenarten = 1, Kostenart = "Tanken", Warensorte = "Super E10", Kmstand = 12200, LtrKraftstoff = 42.5, Euro = 76.45, Mwst = 19 });
+        tenantDb.Zahlungens.AddRange(new Zahlungen { Count = 1, Bezeichnung = "jährlich" }, new Zahlungen { Count = 2, Bezeichnung = "monatlich" });
+        tenantDb.Kontos.Add(new Konto { Count = 1, Bezeichnung = "Geschäftskonto" });
+        tenantDb.Versicherungsarts.AddRange(new Versicherungsart { Count = 1, Bezeichnung = "Haftpflicht" }, new Versicherungsart { Count = 2, Bezeichnung = "Vollkasko" });
+        tenantDb.Sfs.AddRange(new Sf { Id = 1, IdNr = 1, Klasse = "SF 1", Land = "DEU" }, new Sf { Id = 2, IdNr = 2, Klasse = "SF 2", Land = "DEU" });
+        foreach (var pkwnr in new[] { 101, 102, 103 })
+        {
+            tenantDb.Versicherungs.Add(new Versicherung { IdFuhrpark = pkwnr, IdAdressenVersich = 3, IdVersicherungsart = 2, Vertrnr = $"V-{pkwnr}", IdSf1 = 1, IdSf2 = 2, IdZahlungsweise = 1, IdVkonto = 1, Sf1Betrag = 420m, Sf2Betrag = 610m, AngelegtAm = now });
+        }
+        tenantDb.HisVersicherungs.Add(new HisVersicherung { IdFuhrpark = 101, IdAdressenVersich = 3, Vertrnr = "V-101-alt" });
+        tenantDb.Feiertages.AddRange(
+            new Feiertage { Id = 1, Datum = new DateTime(today.Year, 12, 25), NameFeiertag = "1. Weihnachtstag" },
+            new Feiertage { Id = 2, Datum = new DateTime(today.Year, 12, 26), NameFeiertag = "2. Weihnachtstag" });
+        tenantDb.Schaedens.Add(new Schaeden { Id = 1, IdFuhrpark = 101, IdFahrer = 1, SDatum = today.AddDays(-30), Kurztext = "Kratzer Stoßstange", Kmstand = 11800, KostenSumme = 450, KostenEigenanteil = 150, Angelegt = now });
+        tenantDb.Kalenders.Add(new Kalender { EventId = 10, IdFuhrpark = 101, StartDateTime = today.AddDays(7).AddHours(8), EndDateTime = today.AddDays(7).AddHours(12), Subject = "Inspektion", Location = "Autohaus am Hafen", Created = now });
+        tenantDb.SaveChanges();
     }
 
     private static void AddVehicle(Flottenmanager001Context tenantDb, int pkwnr, string plate, int brand, int model, int bodyType, int pool, int seats, int km)

@@ -38,9 +38,6 @@ public class ReservationTests : DriverTestHost
         Input(layout, "Betreff", "Kundenbesuch");
     }
 
-    private static void Input(IRenderedComponent<FmWeb.Blazor.Shared.Drivers.DriverLayout> layout, string label, string value) =>
-        layout.WaitForElements(".sf-field").Last(f => f.QuerySelector("label")?.TextContent.StartsWith(label) == true).QuerySelector("input").Change(value);
-
     [Fact]
     public async Task Driver_reserves_a_free_vehicle_the_managers_get_the_request_mail_and_a_broadcast()
     {

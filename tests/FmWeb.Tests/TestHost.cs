@@ -29,6 +29,8 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     protected TestHost()
     {
         Directory.CreateDirectory(Folder);
+        // The app runs in de-DE (request localization in Program).
+        System.Globalization.CultureInfo.DefaultThreadCurrentCulture = System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.CurrentCulture = System.Globalization.CultureInfo.CurrentUICulture = new System.Globalization.CultureInfo("de-DE");
         DefaultWaitTimeout = TimeSpan.FromSeconds(10);
         Configuration = new ConfigurationBuilder().AddInMemoryCollection(new Dictionary<string, string>
         {
@@ -55,6 +57,29 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     }
 
     public IConfiguration Configuration { get; }
+
+    /// <summary>Changes the input, select or textarea of the labelled field (the last one with that label).</summary>
+    protected static void Input<T>(IRenderedComponent<T> cut, string label, string value) where T : Microsoft.AspNetCore.Components.IComponent =>
+        Field(cut, label, "input, select, textarea").Change(value);
+
+    /// <summary>Picks the option with that text in the labelled drop-down list.</summary>
+    protected static void Select<T>(IRenderedComponent<T> cut, string label, string option) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        cut.WaitForAssertion(() => Assert.Contains(Field(cut, label, "select").QuerySelectorAll("option"), o => o.TextContent == option));
+        var select = Field(cut, label, "select");
+        select.Change(select.QuerySelectorAll("option").First(o => o.TextContent == option).GetAttribute("value"));
+    }
+
+    private static AngleSharp.Dom.IElement Field<T>(IRenderedComponent<T> cut, string label, string selector) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        AngleSharp.Dom.IElement field = null;
+        cut.WaitForAssertion(() =>
+        {
+            var fields = cut.FindAll(".sf-field").Where(f => f.QuerySelector("label") != null).ToList();
+            field = (fields.LastOrDefault(f => f.QuerySelector("label").TextContent == label) ?? fields.Last(f => f.QuerySelector("label").TextContent.StartsWith(label))).QuerySelector(selector);
+        });
+        return field;
+    }
 
     /// <summary>
     /// Waits for the element and clicks it on the renderer's thread, so no render comes in between;
@@ -96,6 +121,29 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     }
 
     public string HubBase { get; private set; }
+
+    /// <summary>Signs office user 1 in to tenant 1 and renders the page inside UserLayout, as the router does.</summary>
+    protected async Task<IRenderedComponent<FmWeb.Blazor.Shared.Users.UserLayout>> SignInUserAndOpen<TPage>(params (string Name, object Value)[] parameters) where TPage : Microsoft.AspNetCore.Components.IComponent
+    {
+        if (!SystemDb.Benutzers.Any())
+        {
+            SystemDb.Mandantens.Add(new Mandanten { Kartnr = 1, Nr = 1, Bezeichnung = "Nord" });
+            SystemDb.Benutzers.Add(new Benutzer { Kartnr = 1, Benutzer1 = "Anna", Kennwort = "a" });
+            SystemDb.SaveChanges();
+        }
+        Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateUserLogin(1, 1, "a"));
+        var layout = Render<FmWeb.Blazor.Shared.Users.UserLayout>(p => p.Add(l => l.Body, (Microsoft.AspNetCore.Components.RenderFragment)(b =>
+        {
+            b.OpenComponent<TPage>(0);
+            foreach (var (name, value) in parameters)
+            {
+                b.AddAttribute(1, name, value);
+            }
+            b.CloseComponent();
+        })));
+        layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
+        return layout;
+    }
 
     private class TestNavigationManager : Microsoft.AspNetCore.Components.NavigationManager
     {

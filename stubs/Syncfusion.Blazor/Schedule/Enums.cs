@@ -31,6 +31,7 @@ namespace Syncfusion.Blazor.Schedule
         DateHeader,
         AllDayCells,
         MonthCells,
+        MonthDay,
         WorkCells,
         ResourceHeader,
     }

@@ -1,13 +1,7 @@
-using FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles.ExchangeComponents;
 using FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles.VehicleComponents;
 using FmWeb.Blazor.Extensions;
-using FmWeb.Blazor.Functions;
-using FmWeb.Blazor.Functions.Geotab;
 using FmWeb.Blazor.Models;
 using FmWeb.Blazor.Shared.Users;
-using FmWeb.Core.Extensions;
-using FmWeb.Core.Models.Api.HereFleet;
-using FmWeb.Core.Static;
 using ClientDb;
 using SystemDb;
 using Microsoft.AspNetCore.Authorization;
@@ -24,8 +18,6 @@ using DialogOptions = MudBlazor.DialogOptions;
 
 namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles;
 
-[Route("/applications/vehicles/addOrEdit/{vehicleId:int}")]
-[Layout(typeof(UserLayout))]
 public partial class AddOrEdit : UserIdentityComponentBase
 {
     /// <summary>
@@ -220,8 +212,8 @@ public partial class AddOrEdit : UserIdentityComponentBase
             FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp == 2000).OrderByDescending(x => x.VertrEnde)
                                                .FirstOrDefault() ?? new Leasing();
 
-            // LeasingSum is added to, not reset, so each delete adds the amounts of all running
-            // contracts on top of the existing value; a null amount counts as 0.
+            // The sum starts again from the remaining running contracts; a null amount counts as 0.
+            LeasingSum = 0;
             foreach (var item in LeasingContracts)
             {
                 // Only contracts whose end lies after the current time count toward the sum; a
@@ -255,12 +247,12 @@ public partial class AddOrEdit : UserIdentityComponentBase
             CloseButton = true,
             MaxWidth = MaxWidth.Large,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         });
 
         var result = await dialogRef.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // Detaching from the dialog context on both outcomes stops the entity from staying
             // tracked there, so a later Find or Update of the same key in another context does not
@@ -379,12 +371,12 @@ public partial class AddOrEdit : UserIdentityComponentBase
             CloseButton = true,
             MaxWidth = MaxWidth.Large,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         });
 
         var result = await dialogRef.Result;
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // Detaching on both branches frees the dialog context from the entity before the
             // reference is dropped.
@@ -411,8 +403,9 @@ public partial class AddOrEdit : UserIdentityComponentBase
     public async Task RestoreInsuranceContract()
     {
         TenantDb = GetNewTenantDbContext(nameof(AddOrEdit));
-        // Restoring discards unsaved edits by reading the stored row again through a new context;
-        // like the tab load, it throws if the row is missing.
+        // Restoring discards unsaved edits by reading the stored row again; like the tab load, it
+        // throws if the row is missing.
+        TenantDb.Entry(Insurance).State = EntityState.Detached;
         Insurance = await TenantDb.Versicherungs.FirstAsync(x => x.IdFuhrpark == VehicleId);
         StateHasChanged();
     }

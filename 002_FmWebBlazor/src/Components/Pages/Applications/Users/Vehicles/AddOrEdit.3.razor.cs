@@ -57,7 +57,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             CloseButton = true,
             MaxWidth = MaxWidth.ExtraExtraLarge,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         };
 
@@ -140,7 +140,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             CloseButton = true,
             MaxWidth = MaxWidth.ExtraExtraLarge,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         };
 
@@ -151,7 +151,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
         // The appointment is detached on both outcomes, so the next query reads it from the
         // database instead of the context's cached copy. Only a saved result shows a toast and
         // reloads.
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             //We want Appointment with specific id to be refreshed in EF cache, so next time something is queried it's queried from database instead of local cache
             tenantDb.Entry(AppointmentToEdit).State = EntityState.Detached;
@@ -234,7 +234,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             CloseButton = true,
             MaxWidth = MaxWidth.ExtraExtraLarge,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         };
 
@@ -277,6 +277,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
         {
             // The vehicle is reloaded with its Fuhrpark so the stored dealer id replaces any
             // unsaved selection.
+            TenantDb.ChangeTracker.Clear();
             Kfz = await TenantDb.Kfzs.Include(x => x.Fuhrpark).FirstAsync(x => x.Pkwnr == VehicleId);
             TenantDb.Entry(CarDealer).State = EntityState.Detached;
             CarDealer = await TenantDb.Adressens.FindAsync(Kfz.IdAdressenAutohaus);
@@ -309,6 +310,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             TenantDb.Adressens.Update(CarDealer);
         }
 
+        TenantDb.SaveChanges();
         Kfz.IdAdressenAutohaus = CarDealer.Id;
         TenantDb.Kfzs.Update(Kfz);
         TenantDb.SaveChanges();

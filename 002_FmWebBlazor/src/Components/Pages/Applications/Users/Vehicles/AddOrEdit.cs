@@ -1,9 +1,7 @@
 using ClientDb;
 
 using FmWeb.Blazor.Models;
-using FmWeb.Blazor.Resources.Pages.Applications.Users.Vehicles;
 using FmWeb.Blazor.Shared;
-using FmWeb.Blazor.Shared.Enums;
 using FmWeb.Blazor.Shared.Users;
 
 using Microsoft.AspNetCore.Components;
@@ -20,8 +18,6 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
     /// <summary>
     ///     User flexible Vehicle Maintance.
     /// </summary>
-    [Layout(typeof(UserLayout))]
-    [Route("/applications/vehicles/addOrEdit/{vehicleId:int}")]
     public partial class AddOrEdit : UserIdentityComponentBase
     {
         /// <summary>
@@ -118,11 +114,6 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
         /// Syncfusion Calendar Object.
         /// </summary>
         private SfSchedule<Kalender> SfSchedule = default!;
-
-        /// <summary>
-        /// Maintance List for schedule.
-        /// </summary>
-        public List<Kalender> Appointments = [];
 
         /// <summary>
         /// Holiday List for schedule.

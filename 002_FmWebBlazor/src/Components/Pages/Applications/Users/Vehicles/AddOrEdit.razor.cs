@@ -16,18 +16,9 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
         [Parameter]
         public int VehicleId { get; set; }
 
-        public DropdownSelectItem[] FuelTypes;
         public IEnumerable<Leasing> LeasingContracts { get; set; }
 
-        public DropdownSelectItem[] Brands;
-        public DropdownSelectItem[] Models;
-        public DropdownSelectItem[] Drivers;
-        public DropdownSelectItem[] VehicleTypes;
-        public DropdownSelectItem[] AdderssesLeasingContracts;
-
         public int?[] ModelIds { get; set; }
-
-        public MudTabs SfTab;
 
         public decimal? LeasingSum { get; set; }
 
@@ -43,13 +34,9 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
         public IEnumerable<HisVersicherung> InsuranceHistory { get; set; }
         public IEnumerable<Adressen> HistoryAdresses { get; set; }
 
-        private SfSchedule<Kalender> SfSchedule;
-
         public List<Kalender> Appointments;
 
         public Kalender AppointmentToEdit { get; set; }
-
-        private DateTime[] holidays;
 
         protected override async Task OnInitializedAsync()
         {

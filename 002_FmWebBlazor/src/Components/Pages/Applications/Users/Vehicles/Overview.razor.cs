@@ -150,11 +150,10 @@ public class Overview : UserIdentityComponentBase
         builder.OpenComponent<MudCheckBox<bool>>(31);
         builder.AddAttribute(32, "Label", "Nur aktive anzeigen");
         // Toggling the checkbox triggers a database reload through UpdateFilter.
-        builder.AddAttribute(33, "CheckedChanged", EventCallback.Factory.Create<bool>(this, UpdateFilter));
+        builder.AddAttribute(33, "ValueChanged", EventCallback.Factory.Create<bool>(this, UpdateFilter));
         builder.AddAttribute(34, "LabelPosition", LabelPosition.End);
         builder.AddAttribute(35, "Class", "mt-0");
         builder.AddAttribute(36, "Value", showOnlyActive);
-        builder.AddAttribute(37, "ValueChanged", EventCallback.Factory.Create<bool>(this, (bool value) => showOnlyActive = value));
         builder.CloseComponent();
     }
 
