@@ -166,6 +166,15 @@ public static class DemoData
             new Feiertage { Id = 1, Datum = new DateTime(today.Year, 12, 25), NameFeiertag = "1. Weihnachtstag" },
             new Feiertage { Id = 2, Datum = new DateTime(today.Year, 12, 26), NameFeiertag = "2. Weihnachtstag" });
         tenantDb.Schaedens.Add(new Schaeden { Id = 1, IdFuhrpark = 101, IdFahrer = 1, SDatum = today.AddDays(-30), Kurztext = "Kratzer Stoßstange", Kmstand = 11800, KostenSumme = 450, KostenEigenanteil = 150, Angelegt = now });
+        // The driver page's tabs: licence classes, vacation, trainings, fines and a sent mail of Max.
+        tenantDb.Fahrerlaubnis.AddRange(new Fahrerlaubni { Id = 1, Klasse = "B" }, new Fahrerlaubni { Id = 2, Klasse = "BE" }, new Fahrerlaubni { Id = 3, Klasse = "C1" });
+        tenantDb.FahrerRefs.Add(new FahrerRef { IdFahrer = 1, IdFahrerlaubnis = 1, ErlaubnisSeit = new DateTime(2010, 5, 1), Angelegt = now });
+        tenantDb.FahrerUrlaubs.Add(new FahrerUrlaub { IdFahrer = 1, Start = today.AddDays(20), Ende = today.AddDays(24), Tage = 5, Genehmigt = true, Angelegt = now });
+        tenantDb.Weiterbildungs.AddRange(new Weiterbildung { Id = 1, Bezeichnung = "Fahrsicherheitstraining" }, new Weiterbildung { Id = 2, Bezeichnung = "Ladungssicherung" });
+        tenantDb.FahrerWeiterbildungs.Add(new FahrerWeiterbildung { IdFahrer = 1, IdWeiterbildung = 1, Prueftag = today.AddMonths(-3), Angelegt = now });
+        tenantDb.Vergkatalogs.Add(new Vergkatalog { Id = 1, Tatvorwurf = "Geschwindigkeitsüberschreitung 21-25 km/h" });
+        tenantDb.Strafmandates.Add(new Strafmandate { IdFahrer = 1, IdFuhrpark = 101, IdVergkatalog = 1, Eingang = today.AddDays(-15), Aktenzeichen = "AZ 4711", Busgeld = 115, Punkte = 1, Angelegt = now });
+        tenantDb.Emails.Add(new Email { User = 1, Mailadresse = "max.mustermann@example.org", Absender = "webres@mailer.example", Betreff = "Willkommen", Nachricht = "<p>Willkommen</p>", Status = 1, Erstellt = now, Gesendet = now });
         tenantDb.Kalenders.Add(new Kalender { EventId = 10, IdFuhrpark = 101, StartDateTime = today.AddDays(7).AddHours(8), EndDateTime = today.AddDays(7).AddHours(12), Subject = "Inspektion", Location = "Autohaus am Hafen", Created = now });
         tenantDb.SaveChanges();
     }

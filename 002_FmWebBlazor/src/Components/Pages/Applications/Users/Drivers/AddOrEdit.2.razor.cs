@@ -1,7 +1,6 @@
 using Microsoft.AspNetCore.Components;
 using Microsoft.EntityFrameworkCore;
 using FmWeb.Blazor.Shared.Users;
-using FmWeb.Blazor.Processing.Common;
 using FmWeb.Blazor.Components.Pages.Applications.Users.Drivers.DriversComponents;
 using MudBlazor;
 using Syncfusion.Blazor.Grids;
@@ -14,6 +13,8 @@ using Action = Syncfusion.Blazor.Grids.Action;
 
 namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
 {
+    [Layout(typeof(UserLayout))]
+    [Route("/applications/drivers/addOrEdit/{driverId:int}")]
     public partial class AddOrEdit : UserIdentityComponentBase
     {
         #region properties
@@ -133,6 +134,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
 
         public async Task Save()
         {
+            var insertedLicenses = new List<(DriverLicenseGridModel Row, FahrerRef Ref)>();
             //save the driving licenses first
             if (DriverId != 0)
             {
@@ -179,6 +181,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
                         IdFahrerlaubnis = add.IdFahrerlaubnis
                     };
                     await TenantDb.FahrerRefs.AddAsync(fr);
+                    insertedLicenses.Add((add, fr));
                 }
             }
 
@@ -186,6 +189,11 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
             // fails, none of them are stored.
             TenantDb.Fahrers.Update(Driver);
             await TenantDb.SaveChangesAsync();
+            // The stored ids go back into the grid and the page, so the next save updates instead
+            // of inserting again, and rows added next belong to a new driver.
+            insertedLicenses.ForEach(x => x.Row.FahrerRefId = x.Ref.Id);
+            DriverLicenses?.Where(x => !x.Exist).ToList().ForEach(x => x.FahrerRefId = null);
+            DriverId = Driver.Id;
 
             Toast.ShowSuccess("Der Fahrer wurde erfolgreich gespeichert.");
         }
@@ -239,9 +247,9 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
                 { "TenantDb" , tenantDb }
             };
             var dialog = dialogService.Show<VacationDialog>(null, parameters,
-                options: new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, DisableBackdropClick = true, Position = DialogPosition.TopCenter });
+                options: new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, BackdropClick = false, Position = DialogPosition.TopCenter });
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 // The entity is detached from the dialog context on both outcomes, so that context
                 // no longer tracks it. The field is cleared so the next add or edit starts fresh.
@@ -313,9 +321,9 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
                 { "TenantDb" , tenantDb }
             };
             var dialog = dialogService.Show<TrainingDialog>(null, parameters,
-                options: new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, DisableBackdropClick = true, Position = DialogPosition.TopCenter });
+                options: new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, BackdropClick = false, Position = DialogPosition.TopCenter });
             var result = await dialog.Result;
-            if (!result.Cancelled)
+            if (!result.Canceled)
             {
                 // As with vacations, the entity is detached from the dialog context on both
                 // outcomes before the reference is cleared.

@@ -162,10 +162,10 @@ public partial class AddOrEdit : UserIdentityComponentBase
         var parameters = new DialogParameters { { "PenaltyToEdit", PenaltyToEdit }, {"TenantDb",innerTenantDb}};
 
         var dialog = dialogService.Show<PenaltyDialog>(null, parameters,
-            new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, DisableBackdropClick = true, Position = DialogPosition.TopCenter });
+            new DialogOptions { CloseButton = true, MaxWidth = MaxWidth.ExtraExtraLarge, FullWidth = true, BackdropClick = false, Position = DialogPosition.TopCenter });
         var result = await dialog.Result;
 
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             // PenaltyToEdit is detached on both outcomes so that context stops tracking it before
             // the reference is cleared.

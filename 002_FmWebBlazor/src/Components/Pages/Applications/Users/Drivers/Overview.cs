@@ -69,7 +69,7 @@ public class Overview : UserIdentityComponentBase
                 // number, ignoring case. With an empty search string, Contains returns true, so
                 // every driver is listed. The filter runs on the loaded array in memory, not in
                 // the database.
-                itemBuilder.AddComponentParameter(21, "Filter", new Func<Fahrer, bool>(x => x.Vorname.Contains(searchString, StringComparison.OrdinalIgnoreCase) || x.Name.Contains(searchString, StringComparison.OrdinalIgnoreCase) || x.Personalnr.Contains(searchString, StringComparison.OrdinalIgnoreCase)));
+                itemBuilder.AddComponentParameter(21, "Filter", new Func<Fahrer, bool>(x => x.Vorname?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true || x.Name?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true || x.Personalnr?.Contains(searchString, StringComparison.OrdinalIgnoreCase) == true));
                 itemBuilder.AddComponentParameter(22, "ToolBarContent", (RenderFragment)(toolBarBuilder =>
                 {
                     toolBarBuilder.OpenComponent<MudText>(23);

@@ -166,7 +166,7 @@ public class TrainingDialog : ComponentBase
                 {
                     item.OpenComponent<SfTextBox>(41);
                     item.AddAttribute(42, "Placeholder", "Notiz");
-                    item.AddAttribute(43, "Type", InputType.Text);
+                    item.AddAttribute(43, "Type", Syncfusion.Blazor.Inputs.InputType.Text);
                     item.AddAttribute(44, "FloatLabelType", FloatLabelType.Auto);
                     item.AddAttribute(45, "Multiline", true);
                     item.AddAttribute(46, "Value", TrainingToEdit.Hinweis);
