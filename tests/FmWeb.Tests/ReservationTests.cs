@@ -176,7 +176,7 @@ public class ReservationTests : DriverTestHost
 
         var plain = await SignInAndOpen<VehicleUtilization>(1, "max");
         plain.WaitForAssertion(() => Assert.Contains("Pool zwei", plain.Find(".sf-schedule-timeline").TextContent));
-        await ClickOn(plain, "input[type=radio]", r => r == plain.FindAll("input[type=radio]")[0]);
+        await ClickOn(plain, "input[type=radio]", r => r.Closest("label")?.TextContent.Contains("Ohne Gruppierung") == true);
         plain.WaitForAssertion(() => Assert.Empty(plain.FindAll(".sf-schedule-group")));
         await ClickOn(plain, ".sf-schedule-toolbar button", b => b.TextContent == "Agenda");
         plain.WaitForAssertion(() => Assert.Contains("Pool zwei", plain.Find(".sf-schedule-agenda").TextContent));

@@ -59,26 +59,26 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
     public IConfiguration Configuration { get; }
 
     /// <summary>Changes the input, select or textarea of the labelled field (the last one with that label).</summary>
-    protected static void Input<T>(IRenderedComponent<T> cut, string label, string value) where T : Microsoft.AspNetCore.Components.IComponent =>
-        Field(cut, label, "input, select, textarea").Change(value);
+    protected static void Input<T>(IRenderedComponent<T> cut, string label, string value) where T : Microsoft.AspNetCore.Components.IComponent
+    {
+        AngleSharp.Dom.IElement field = null;
+        cut.WaitForAssertion(() => Assert.NotNull(field = Field(cut, label, "input, select, textarea")));
+        field.Change(value);
+    }
 
     /// <summary>Picks the option with that text in the labelled drop-down list.</summary>
     protected static void Select<T>(IRenderedComponent<T> cut, string label, string option) where T : Microsoft.AspNetCore.Components.IComponent
     {
-        cut.WaitForAssertion(() => Assert.Contains(Field(cut, label, "select").QuerySelectorAll("option"), o => o.TextContent == option));
-        var select = Field(cut, label, "select");
-        select.Change(select.QuerySelectorAll("option").First(o => o.TextContent == option).GetAttribute("value"));
+        string value = null;
+        cut.WaitForAssertion(() => Assert.NotNull(value = Field(cut, label, "select")?.QuerySelectorAll("option").FirstOrDefault(o => o.TextContent == option)?.GetAttribute("value")));
+        Field(cut, label, "select").Change(value);
     }
 
+    /// <summary>The labelled field: a label with exactly that text, else one starting with it.</summary>
     private static AngleSharp.Dom.IElement Field<T>(IRenderedComponent<T> cut, string label, string selector) where T : Microsoft.AspNetCore.Components.IComponent
     {
-        AngleSharp.Dom.IElement field = null;
-        cut.WaitForAssertion(() =>
-        {
-            var fields = cut.FindAll(".sf-field").Where(f => f.QuerySelector("label") != null).ToList();
-            field = (fields.LastOrDefault(f => f.QuerySelector("label").TextContent == label) ?? fields.Last(f => f.QuerySelector("label").TextContent.StartsWith(label))).QuerySelector(selector);
-        });
-        return field;
+        var fields = cut.FindAll(".sf-field").Where(f => f.QuerySelector("label") != null).ToList();
+        return (fields.LastOrDefault(f => f.QuerySelector("label").TextContent == label) ?? fields.LastOrDefault(f => f.QuerySelector("label").TextContent.StartsWith(label)))?.QuerySelector(selector);
     }
 
     /// <summary>

@@ -25,9 +25,9 @@ namespace FmWeb.Blazor.Helpers
         public static IEnumerable<DateTime> GetRecurrenceDateTimeCollection(string RRule, DateTime RecStartDate)
         {
 
-            // Passes no range and no exclusions. The cap of 43 overrides any COUNT in the rule,
-            // because a maximum count takes precedence below.
-            IEnumerable<DateTime> Recurrence = GetRecurrenceDateCollection(RRule, RecStartDate, null, null, null, MAXOCCURENCE);
+            // Passes no range, no exclusions and no maximum, so the rule's COUNT applies, or 43
+            // occurrences when the rule has none.
+            IEnumerable<DateTime> Recurrence = GetRecurrenceDateCollection(RRule, RecStartDate, null, null, null, null);
             return Recurrence;
         }
 

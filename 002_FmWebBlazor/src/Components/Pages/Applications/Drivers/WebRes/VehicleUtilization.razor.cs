@@ -108,7 +108,7 @@ public partial class VehicleUtilization : DriverIdentityComponentBase
 			};
 
 			start = dataManager.Min();
-			end = dataManager.Max();
+			end = dataManager.Max().AddDays(1);
 		}
 
 		// Vehicle numbers limit the query to bookings of vehicles this driver may use.

@@ -7,22 +7,18 @@ using FmWeb.Blazor.Factories;
 using FmWeb.Blazor.Models;
 using FmWeb.Blazor.Models.Dispo;
 using FmWeb.Blazor.Shared.Users;
-using FmWeb.Shared.Extensions;
 using Microsoft.AspNetCore.Components;
 using Microsoft.AspNetCore.Components.Routing;
 using Microsoft.EntityFrameworkCore;
 using MudBlazor;
 using Newtonsoft.Json;
 using Syncfusion.Blazor.DropDowns;
-using Syncfusion.Blazor.Grids;
 using Syncfusion.Blazor.Inputs;
 using Syncfusion.Blazor.Schedule;
 using SystemDb;
-using AuthenticationExtensions = FmWeb.Blazor.Extensions.AuthenticationExtensions;
 using FahrerExtensions = FmWeb.Blazor.Extensions.FahrerExtensions;
 using KalenderExtensions = FmWeb.Blazor.Extensions.KalenderExtensions;
 using KfzExtensions = FmWeb.Blazor.Extensions.KfzExtensions;
-using ModelExtensions = FmWeb.Blazor.Extensions.ModelExtensions;
 
 #endregion
 
@@ -192,7 +188,7 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
 
         // Deleted records are removed from a fresh context; Remove attaches them, and
         // SaveChangesAsync then issues the deletes.
-        if (args.ActionType == ActionType.EventRemove && !args.Cancel)
+        if (args.ActionType == ActionType.EventRemoved && !args.Cancel)
         {
             foreach (var appointment in args.DeletedRecords)
             {
@@ -203,7 +199,7 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
             Toast.ShowSuccess("Der Termin wurde erfolgreich gelöscht.");
         }
 
-        if (args.ActionType == ActionType.EventChange && !args.Cancel)
+        if (args.ActionType == ActionType.EventChanged && !args.Cancel)
         {
             // Each changed record is looked up by EventId and its values are copied onto the
             // tracked entity, so only columns that differ are updated.
@@ -225,12 +221,12 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
     {
         await using var tenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
 
-        // The query covers exactly the dates of the current view, from the earliest to the latest
-        // date shown.
+        // The query covers exactly the dates of the current view, from the earliest to the end of
+        // the latest date shown.
         var dates = SfSchedule.GetCurrentViewDates();
 
         var minDate = dates.Min();
-        var maxDate = dates.Max();
+        var maxDate = dates.Max().AddDays(1);
 
         // Only appointments of vehicles visible to this user are shown; the ids are matched
         // against IdFuhrpark.
@@ -305,14 +301,14 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
             CloseButton = true,
             MaxWidth = MaxWidth.ExtraExtraLarge,
             FullWidth = true,
-            DisableBackdropClick = true,
+            BackdropClick = false,
             Position = DialogPosition.TopCenter
         });
         var result = await dialog.Result;
 
         // After a save the schedule is reloaded from the database instead of reusing the edited
         // object.
-        if (!result.Cancelled)
+        if (!result.Canceled)
         {
             tenantDb.Entry(AppointmentToEdit).State = EntityState.Detached;
             AppointmentToEdit = null;
@@ -337,7 +333,7 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
 
         if (setting is null)
         {
-            setting = new KonfigurationUser
+            setting = new SystemDb.KonfigurationUser
             {
                 Key = DispoSettingsKey,
                 Geaendert = DateTime.Now,

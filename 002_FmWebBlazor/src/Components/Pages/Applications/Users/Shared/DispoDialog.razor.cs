@@ -151,16 +151,9 @@ public class DispoDialog : ComponentBase
         if(save) {
             if(RecurrenceRule.Rule != null) {
                 // The rule is expanded into start times beginning at the appointment's start. Each
-                // new entry keeps the original duration, rebuilt from the hour and minute
-                // differences. Example: 09:30 to 11:15 gives +2 h and -15 min, which is 1:45 added
-                // to each date.
+                // new entry keeps the original duration, e.g. 09:30 to the next day 11:15 gives
+                // 25:45 after each date; with no end time, EndDateTime stays null.
                 var ruleCollection = RecurrenceDateGenerator.GetRecurrenceDateTimeCollection(RecurrenceRule.Rule, AppointmentToEdit.StartDateTime);
-                var startMinute = AppointmentToEdit.StartDateTime.Minute;
-                var startHour = AppointmentToEdit.StartDateTime.Hour;
-                // With no end time these values are null. The tempEvent below then keeps
-                // EndDateTime null and never uses them.
-                var endMinute = AppointmentToEdit.EndDateTime?.Minute;
-                var endHour = AppointmentToEdit.EndDateTime?.Hour;
 
                 // A new series is generated only for an unsaved appointment (EventId 0). With a
                 // rule on an existing entry, the code falls through to the final save without
@@ -174,7 +167,7 @@ public class DispoDialog : ComponentBase
                         var tempEvent = new Kalender {
                             IdFuhrpark = AppointmentToEdit.IdFuhrpark,
                             StartDateTime = date,
-                            EndDateTime = AppointmentToEdit.EndDateTime == null ? null : date.AddHours(Convert.ToInt32(endHour - startHour)).AddMinutes(Convert.ToInt32(endMinute - startMinute)),
+                            EndDateTime = AppointmentToEdit.EndDateTime == null ? null : date + (AppointmentToEdit.EndDateTime.Value - AppointmentToEdit.StartDateTime),
                             IdKostenstellen = AppointmentToEdit.IdKostenstellen,
                             Auftragsnr = AppointmentToEdit.Auftragsnr,
                             Subject = AppointmentToEdit.Subject,
@@ -254,11 +247,11 @@ public class DispoDialog : ComponentBase
                         CloseButton = true,
                         MaxWidth = MaxWidth.ExtraExtraLarge,
                         FullWidth = true,
-                        DisableBackdropClick = true,
+                        BackdropClick = false,
                         Position = DialogPosition.TopCenter
                     });
 
-        if(!(await dialog.Result).Cancelled) {
+        if(!(await dialog.Result).Canceled) {
             // Data is the bool returned by DispoEditSeriesDialog, where true means edit the whole
             // series.
             EditRecurrence = (bool)(await dialog.Result).Data;

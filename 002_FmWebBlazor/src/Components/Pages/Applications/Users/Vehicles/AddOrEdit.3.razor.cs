@@ -97,7 +97,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             var viewDates = SfSchedule!.GetCurrentViewDates();
 
             var start = viewDates.Min();
-            var end = viewDates.Max();
+            var end = viewDates.Max().AddDays(1);
 
             Appointments = await tenantDb.Kalenders.AsNoTracking()
                 .GetAllAppointmentsWithinTimespan(start, end)
