@@ -43,6 +43,8 @@ public static class DemoData
             new BezBenMan { KeyBenutzer = 1, KeyMandant = 1 },
             new BezBenMan { KeyBenutzer = 1, KeyMandant = 2 },
             new BezBenMan { KeyBenutzer = 2, KeyMandant = 2 });
+        // Anna's permitted location in Fuhrpark Nord (used when FmSettings.ShowOnlyAllowedDataToUser is on).
+        system.BenutzerStandortes.Add(new BenutzerStandorte { IdBenutzer = 1, IdMandant = 1, IdStandort = 1 });
         system.SaveChanges();
     }
 
@@ -67,6 +69,7 @@ public static class DemoData
         AddVehicle(tenantDb, 101, "HH-FM 101", 1, 1, 1, 1, 5, 12500);
         AddVehicle(tenantDb, 102, "HH-FM 102", 1, 2, 2, 1, 5, 48200);
         AddVehicle(tenantDb, 103, "HH-FM 103", 2, 3, 2, 2, 5, 30100);
+        tenantDb.Fuhrparks.Find(103).IdStandort = 2;
         tenantDb.WebResCountries.AddRange(new WebResCountry { Id = 1, Name = "Deutschland", Code = "DE" }, new WebResCountry { Id = 2, Name = "Österreich", Code = "AT" });
         tenantDb.Kostenstellens.AddRange(new Kostenstellen { Id = 1, Bezeichnung = "100 Vertrieb" }, new Kostenstellen { Id = 2, Bezeichnung = "200 Technik" });
 

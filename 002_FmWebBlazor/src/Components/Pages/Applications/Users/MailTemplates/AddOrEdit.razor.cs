@@ -226,6 +226,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
             // A single SaveChangesAsync inserts or updates subject, formatted body and plain text
             // together. The confirmation appears only if that call does not throw.
             await TenantDb.SaveChangesAsync();
+            // A new template now has its Id, so the next Save updates it instead of adding a copy.
+            MailTemplate.Id = originalMailTemplate.Id;
             snackbar.Add("Die E-Mail Vorlage wurde erfolgreich gespeichert.", Severity.Success);
         }
         

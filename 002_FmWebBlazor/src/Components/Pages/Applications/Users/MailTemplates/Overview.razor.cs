@@ -73,11 +73,12 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
             builder.AddAttribute(1, "Typo", Typo.h5);
             builder.AddAttribute(2, "Color", Color.Primary);
             builder.AddAttribute(3, "Class", "mb-4");
+            builder.AddAttribute(4, "ChildContent", (RenderFragment)(titleBuilder => titleBuilder.AddContent(0, "E-Mail Vorlagen")));
             builder.CloseComponent();
 
-            // The grid uses sequence 4 because the heading above took 0 to 3 in the same builder.
-            builder.OpenComponent<MudGrid>(4);
-            builder.AddAttribute(5, "ChildContent", (RenderFragment)(gridBuilder =>
+            // The grid uses sequence 5 because the heading above took 0 to 4 in the same builder.
+            builder.OpenComponent<MudGrid>(5);
+            builder.AddAttribute(6, "ChildContent", (RenderFragment)(gridBuilder =>
             {
                 gridBuilder.OpenComponent<MudItem>(0);
                 gridBuilder.AddAttribute(1, "xs", 12);

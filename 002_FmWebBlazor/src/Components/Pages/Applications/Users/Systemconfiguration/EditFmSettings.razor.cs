@@ -4,7 +4,6 @@ using System.Threading.Tasks;
 using FmWeb.Blazor.Helpers;
 using FmWeb.Blazor.Interfaces;
 using FmWeb.Blazor.Models;
-using FmWeb.Blazor.Shared.Authorization;
 using FmWeb.Blazor.Shared.Users;
 using MudBlazor;
 using SystemDb;
