@@ -45,6 +45,12 @@ public static class DemoData
             new BezBenMan { KeyBenutzer = 2, KeyMandant = 2 });
         // Anna's permitted location in Fuhrpark Nord (used when FmSettings.ShowOnlyAllowedDataToUser is on).
         system.BenutzerStandortes.Add(new BenutzerStandorte { IdBenutzer = 1, IdMandant = 1, IdStandort = 1 });
+        // Not licensed: the renewal on the background tasks page asks the licence portal stand-in, which refuses.
+        system.Registrierungs.Add(new Registrierung { Kundennr = "K-1000", Aktivierungskey = "DEMO", Hardwarehash = "0123456789abcdef0123456789abcdef", Doregistering = false, LizenzStatus = 1 });
+        // The tasks' settings point at the stand-ins: SMTP on 127.0.0.1:2525 (aiosmtpd) and the fleet API of stubs/ExternalServices.
+        system.Konfigurations.AddRange(
+            new SystemDb.Konfiguration { Key = "MailTaskSettings", Geaendert = now, Value = JsonConvert.SerializeObject(new { SmtpServer = "127.0.0.1", SmtpUser = "webres@mailer.example", SmtpPassword = "", SmtpPort = 2525, UseSsl = false, SendMailForTenantIds = new[] { 1, 2 }, IsEnabled = true, WaitFor = 1 }) },
+            new SystemDb.Konfiguration { Key = "FleetSyncTaskSettings", Geaendert = now, Value = JsonConvert.SerializeObject(new { ApiUser = "demo", ApiKey = "demo-key", SendMailForTenantIds = new[] { 1 }, IsEnabled = true, WaitFor = 60 }) });
         system.SaveChanges();
     }
 
@@ -178,6 +184,7 @@ public static class DemoData
         tenantDb.Vergkatalogs.Add(new Vergkatalog { Id = 1, Tatvorwurf = "Geschwindigkeitsüberschreitung 21-25 km/h" });
         tenantDb.Strafmandates.Add(new Strafmandate { IdFahrer = 1, IdFuhrpark = 101, IdVergkatalog = 1, Eingang = today.AddDays(-15), Aktenzeichen = "AZ 4711", Busgeld = 115, Punkte = 1, Angelegt = now });
         tenantDb.Emails.Add(new Email { User = 1, Mailadresse = "max.mustermann@example.org", Absender = "webres@mailer.example", Betreff = "Willkommen", Nachricht = "<p>Willkommen</p>", Status = 1, Erstellt = now, Gesendet = now });
+        tenantDb.Emails.Add(new Email { User = 2, Mailadresse = "erika.musterfrau@example.org", Absender = "webres@mailer.example", Betreff = "Führerscheinkontrolle fällig", Nachricht = "<p>Bitte legen Sie Ihren Führerschein vor.</p>", Status = 0, Erstellt = now });
         tenantDb.Kalenders.Add(new Kalender { EventId = 10, IdFuhrpark = 101, StartDateTime = today.AddDays(7).AddHours(8), EndDateTime = today.AddDays(7).AddHours(12), Subject = "Inspektion", Location = "Autohaus am Hafen", Created = now });
         tenantDb.SaveChanges();
     }

@@ -1,3 +1,6 @@
+// Microsoft.Extensions.Logging.LogLevel (an implicit using) has the same name; the tasks mean this one.
+global using LogLevel = FmWeb.Core.Enums.LogLevel;
+
 namespace FmWeb.Core.Enums;
 
 /// <summary>

@@ -32,21 +32,22 @@ namespace FmWeb.Blazor.Tasks.BackgroundTaskCleanUp
         {
             while (!stoppingToken.IsCancellationRequested)
             {
+                var optionsBuilder = new DbContextOptionsBuilder<SystemDb.FpSystemContext>();
+                optionsBuilder.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
+                await using var dbContext = new SystemDb.FpSystemContext(optionsBuilder.Options);
                 try
                 {
-                    var optionsBuilder = new DbContextOptionsBuilder<SystemDb.FpSystemContext>();
-                    optionsBuilder.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
-                    await using var dbContext = new SystemDb.FpSystemContext(optionsBuilder.Options);
                     // The day count is passed as a query parameter by the interpolated
                     // ExecuteSqlAsync, not pasted into the SQL text; RemoveLogsAfterDays reads as
                     // 0 when it is not configured.
                     await dbContext.Database.ExecuteSqlAsync($"DELETE FROM TaskLogs WHERE CreatedOn < DATE_SUB(CURRENT_DATE, INTERVAL {configuration.GetValue<int>("RemoveLogsAfterDays")} DAY)", cancellationToken: stoppingToken);
-                    await Log(systemContext, LogLevel.Complete, $"MailTask complete", "");
-                    await Task.Delay(TimeSpan.FromMinutes(taskSetting.WaitFor));
+                    await Log(dbContext, LogLevel.Complete, $"BackgroundTaskCleanUp complete", "");
+                    // Logs are kept for whole days, so one pass a day is enough.
+                    await Task.Delay(TimeSpan.FromDays(1));
                 }
                 catch (Exception ex)
                 {
-                    await Log(systemContext, LogLevel.Failure, ex.Message, ex.StackTrace);
+                    await Log(dbContext, LogLevel.Failure, ex.Message, ex.StackTrace);
                 }
                 await Task.Delay(10000);
             }

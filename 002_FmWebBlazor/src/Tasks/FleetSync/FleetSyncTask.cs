@@ -63,7 +63,7 @@ namespace FmWeb.Blazor.Tasks.FleetSync
         {
             try
             {
-                var apiclient = new RestClient("https://api.fleet-id.de/");
+                var apiclient = new RestClient(configuration.GetValue("ExternalServices:FleetApiUrl", "https://api.fleet-id.de/"));
                 var request = new RestRequest("api.php");
                 request.AddQueryParameter("APIUSER", taskSetting.ApiUser);
                 request.AddQueryParameter("APIKEY", taskSetting.ApiKey);

@@ -158,7 +158,7 @@ public class LicenseTask : BaseTaskRunner
         }
         else
         {
-            var client = new RestClient("https://licenseportal.example/api/License/");
+            var client = new RestClient(configuration.GetValue("ExternalServices:LicensePortalUrl", "https://licenseportal.example/api/License/"));
             var request = new RestRequest("RegisterLicence");
             request.AddJsonBody(registerData);
 

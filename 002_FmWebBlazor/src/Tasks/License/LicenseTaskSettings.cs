@@ -6,6 +6,8 @@ public class LicenseTaskSettings : BaseTaskSettings
 
     public LicenseTaskSettings()
     {
-        
+        // As the dashboard shows them when no row is stored: enabled, every 20 minutes.
+        IsEnabled = true;
+        WaitFor = 20;
     }
 }

@@ -56,8 +56,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.BackgroundTasks
 
         public async Task MarkLicenseToRenew()
         {
-            // Every Registrierung row is loaded and flagged. The flags stay in the change tracker
-            // until SaveChangesAsync, which runs after the license task has finished.
+            // Every Registrierung row is loaded and flagged, and the flags are saved before the
+            // license task runs.
             var registrierungs = await base.FpSystemContext.Registrierungs.ToArrayAsync();
             foreach (var registrierung in registrierungs)
             {
@@ -66,9 +66,10 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.BackgroundTasks
             }
 
 
+            // The task reads the flags through its own context.
+            await base.FpSystemContext.SaveChangesAsync();
             var task = new LicenseTask(this.Configuration);
             await task.ExecuteLicenseTask();
-            await base.FpSystemContext.SaveChangesAsync();
 
             Toast.ShowSuccess("Die Lizenzen wurden neu abgeholt.");
         }
@@ -207,7 +208,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.BackgroundTasks
 
         private async Task CheckFleetsyncSettings()
         {
-            var client = new RestClient("https://api.fleet-id.de/");
+            var client = new RestClient(Configuration.GetValue("ExternalServices:FleetApiUrl", "https://api.fleet-id.de/"));
             var request = new RestRequest("api.php");
             request.AddQueryParameter("APIUSER", this.fleetSyncTaskSettings.ApiUser);
             request.AddQueryParameter("APIKEY", this.fleetSyncTaskSettings.ApiKey);
