@@ -25,6 +25,8 @@ using (var system = new FpSystemContext(new DbContextOptionsBuilder<FpSystemCont
     }
 }
 Console.WriteLine($"Systemdatenbank: {Path.Combine(folder, "FpSystem.db")}");
+DemoData.FillClients(folder);
+Console.WriteLine($"ClientDB: {Path.Combine(folder, "Clients.db")}, {Path.Combine(folder, "Template", "example.xlsx")}");
 
 public static class DemoData
 {
@@ -187,6 +189,44 @@ public static class DemoData
         tenantDb.Emails.Add(new Email { User = 2, Mailadresse = "erika.musterfrau@example.org", Absender = "webres@mailer.example", Betreff = "Führerscheinkontrolle fällig", Nachricht = "<p>Bitte legen Sie Ihren Führerschein vor.</p>", Status = 0, Erstellt = now });
         tenantDb.Kalenders.Add(new Kalender { EventId = 10, IdFuhrpark = 101, StartDateTime = today.AddDays(7).AddHours(8), EndDateTime = today.AddDays(7).AddHours(12), Subject = "Inspektion", Location = "Autohaus am Hafen", Created = now });
         tenantDb.SaveChanges();
+    }
+
+    /// <summary>The console program ClientDB: its Clients table (SQLite here) and its Excel template.</summary>
+    public static void FillClients(string folder)
+    {
+        using var clients = new Microsoft.Data.Sqlite.SqliteConnection($"Data Source={Path.Combine(folder, "Clients.db")}");
+        clients.Open();
+        using var create = clients.CreateCommand();
+        create.CommandText = "DROP TABLE IF EXISTS Clients; CREATE TABLE Clients (Id INTEGER PRIMARY KEY, Name TEXT, BirthDate TEXT, PhoneNumber TEXT, Address TEXT, SocialNumber TEXT)";
+        create.ExecuteNonQuery();
+        foreach (var (name, birthDate, phone, address, socialNumber) in new[]
+        {
+            ("Иван Петров", "1985-03-12", "+7 900 111-22-33", "Москва, ул. Ленина 1", "123-456-789 01"),
+            ("Анна Смирнова", "1990-11-02", "+7 900 444-55-66", "Казань, ул. Баумана 5", "234-567-890 12"),
+            ("Олег Козлов", "1978-06-25", "+7 900 777-88-99", "Самара, ул. Куйбышева 10", "345-678-901 23"),
+        })
+        {
+            using var insert = clients.CreateCommand();
+            insert.CommandText = "INSERT INTO Clients (Name, BirthDate, PhoneNumber, Address, SocialNumber) VALUES (@name, @birthDate, @phone, @address, @socialNumber)";
+            insert.Parameters.AddWithValue("@name", name);
+            insert.Parameters.AddWithValue("@birthDate", birthDate);
+            insert.Parameters.AddWithValue("@phone", phone);
+            insert.Parameters.AddWithValue("@address", address);
+            insert.Parameters.AddWithValue("@socialNumber", socialNumber);
+            insert.ExecuteNonQuery();
+        }
+
+        // The program writes the values beside these labels (column 2, rows 3-8) and under these headers (row 4, columns 4-9).
+        Directory.CreateDirectory(Path.Combine(folder, "Template"));
+        using var template = new ClosedXML.Excel.XLWorkbook();
+        var sheet = template.AddWorksheet("Client");
+        string[] fields = { "Id", "Name", "BirthDate", "PhoneNumber", "Address", "SocialNumber" };
+        for (var i = 0; i < fields.Length; i++)
+        {
+            sheet.Cell(3 + i, 1).Value = fields[i];
+            sheet.Cell(3, 4 + i).Value = fields[i];
+        }
+        template.SaveAs(Path.Combine(folder, "Template", "example.xlsx"));
     }
 
     private static void AddVehicle(Flottenmanager001Context tenantDb, int pkwnr, string plate, int brand, int model, int bodyType, int pool, int seats, int km)

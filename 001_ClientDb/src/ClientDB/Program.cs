@@ -15,7 +15,7 @@ namespace ClientDB
         static void Main(string[] args)
         {
             // Путь к файлу Excel
-            string filePath = @"C:\Users\User\source\repos\ClientDB\Template\example.xlsx";
+            string filePath = System.Configuration.ConfigurationManager.AppSettings["TemplatePath"] ?? @"C:\Users\User\source\repos\ClientDB\Template\example.xlsx";
 
             // Инициализируем приложение Excel
             Application excel = new Application();
