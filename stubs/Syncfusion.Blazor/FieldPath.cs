@@ -42,10 +42,7 @@ namespace Syncfusion.Blazor
         public static void Set(object item, string path, string text)
         {
             var names = path.Split('.');
-            for (var i = 0; i < names.Length - 1 && item != null; i++)
-            {
-                item = item.GetType().GetProperty(names[i])?.GetValue(item);
-            }
+            item = Get(item, string.Join('.', names[..^1]));
             var property = item?.GetType().GetProperty(names[^1]);
             if (property == null)
             {

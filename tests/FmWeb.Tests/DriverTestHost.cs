@@ -22,17 +22,7 @@ public abstract class DriverTestHost : TestHost
     protected async Task<IRenderedComponent<DriverLayout>> SignInAndOpen<TPage>(int driverId, string password, params (string Name, object Value)[] parameters) where TPage : IComponent
     {
         Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateDriverLogin(1, driverId, password));
-        var layout = Render<DriverLayout>(p => p.Add(l => l.Body, (RenderFragment)(b =>
-        {
-            b.OpenComponent<TPage>(0);
-            foreach (var (name, value) in parameters)
-            {
-                b.AddAttribute(1, name, value);
-            }
-            b.CloseComponent();
-        })));
-        layout.WaitForAssertion(() => layout.Find(".mud-avatar"));
-        return layout;
+        return OpenInLayout<DriverLayout, TPage>(parameters);
     }
 
     protected static Task Click(IRenderedComponent<DriverLayout> layout, string button) =>

@@ -132,7 +132,13 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
             SystemDb.SaveChanges();
         }
         Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateUserLogin(1, 1, "a"));
-        var layout = Render<FmWeb.Blazor.Shared.Users.UserLayout>(p => p.Add(l => l.Body, (Microsoft.AspNetCore.Components.RenderFragment)(b =>
+        return OpenInLayout<FmWeb.Blazor.Shared.Users.UserLayout, TPage>(parameters);
+    }
+
+    /// <summary>Renders the page inside the layout, as the router does, and waits for the layout's avatar menu.</summary>
+    protected IRenderedComponent<TLayout> OpenInLayout<TLayout, TPage>((string Name, object Value)[] parameters) where TLayout : Microsoft.AspNetCore.Components.LayoutComponentBase where TPage : Microsoft.AspNetCore.Components.IComponent
+    {
+        var layout = Render<TLayout>(p => p.Add(l => l.Body, (Microsoft.AspNetCore.Components.RenderFragment)(b =>
         {
             b.OpenComponent<TPage>(0);
             foreach (var (name, value) in parameters)
