@@ -40,6 +40,9 @@ public class DispoTests : TestHost
         page.WaitForAssertion(() => Assert.Equal("VW", page.Find(".sf-schedule-group th").TextContent));
         await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "›");
         page.WaitForAssertion(() => Assert.DoesNotContain("Wartung", page.Find(".sf-schedule-timeline").TextContent));
+        await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "Zeitleiste Tag");
+        page.WaitForAssertion(() => Assert.Equal("Zeitleiste Tag", page.Find(".sf-schedule-toolbar .current").TextContent));
+        Assert.Equal(new[] { "00:00", "01:00" }, page.FindAll(".sf-schedule-timeline th").Skip(1).Take(2).Select(t => t.TextContent));
 
         await DisposeComponentsAsync();
         var stored = NewSystemDb().KonfigurationUsers.Single(k => k.Key == "Dispo_Settings_1");
@@ -98,6 +101,12 @@ public class DispoTests : TestHost
         Input(page, "Betreff", "Nachtdienst");
         await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Equal(3, NewTenantDb(1).Kalenders.Count(k => k.Subject == "Nachtdienst")));
+
+        await ClickOn(page, ".sf-appointment", a => a.TextContent.Contains("Nachtdienst"));
+        await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Serie bearbeiten");
+        Input(page, "Betreff", "Nachtschicht");
+        await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
+        page.WaitForAssertion(() => Assert.Equal(3, NewTenantDb(1).Kalenders.Count(k => k.Subject == "Nachtschicht")));
     }
 
     [Fact]
@@ -113,5 +122,6 @@ public class DispoTests : TestHost
         Assert.Equal(5, Dates("FREQ=DAILY;INTERVAL=1;COUNT=5;").Length);
         Assert.Equal(start.AddDays(9), Dates("FREQ=DAILY;INTERVAL=1;UNTIL=20260311T000000Z;").Last());
         Assert.Equal(43, Dates("FREQ=DAILY;INTERVAL=1;").Length);
+        Assert.Equal(Enumerable.Range(0, 14).Select(w => start.AddDays(7 * w)), Dates("FREQ=WEEKLY;BYDAY=MO;INTERVAL=1;UNTIL=20260601T000000Z;"));
     }
 }

@@ -150,6 +150,16 @@ public class VehicleTests : TestHost
             await page.FindAll(".sf-schedule-month td").First(td => td.QuerySelector(".sf-schedule-date")?.TextContent == "20").DropAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
         });
         page.WaitForAssertion(() => Assert.Equal(20, NewTenantDb(1).Kalenders.Single().StartDateTime.Day));
+        await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "›");
+        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".sf-appointment")));
+        await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "‹");
+        page.WaitForAssertion(() => page.Find(".sf-appointment"));
+        await page.InvokeAsync(async () =>
+        {
+            await page.Find(".sf-appointment").DragStartAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
+            await page.FindAll(".sf-schedule-month td").First(td => td.QuerySelector(".sf-schedule-date")?.TextContent == "22").DropAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
+        });
+        page.WaitForAssertion(() => Assert.Equal(22, NewTenantDb(1).Kalenders.Single().StartDateTime.Day));
 
         await ClickOn(page, ".sf-appointment-delete");
         page.WaitForAssertion(() => Assert.Empty(NewTenantDb(1).Kalenders));

@@ -91,9 +91,9 @@ namespace FmWeb.Blazor.Helpers
                     }
                     // Example: start 1 Mar 00:00 and UNTIL 10 Mar 23:59 give ceiling(9.99) = 10
                     // days. That is under 43, so the count is dropped and only the end date bounds
-                    // the loops.
+                    // the loops; the default count of 43 is dropped for any span.
                     var daysCount = (int)Math.Ceiling((endDate.Value - startDate).TotalDays);
-                    if ((daysCount) < MAXOCCURENCE)
+                    if ((daysCount) < MAXOCCURENCE || string.IsNullOrEmpty(countValue) && maximumCount == null)
                     {
                         j = 0;
                     }

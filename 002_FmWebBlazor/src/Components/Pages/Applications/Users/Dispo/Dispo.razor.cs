@@ -286,7 +286,7 @@ public partial class Dispo : UserIdentityComponentBase, IAsyncDisposable
     {
         // The dialog gets its own context through TenantDb, so the appointment is detached from it
         // afterwards whether the dialog was saved or cancelled.
-        var tenantDb = GetNewTenantDbContext(nameof(LoadBasicData));
+        await using var tenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
 
         DialogParameters _dialogParameters = new DialogParameters
         {

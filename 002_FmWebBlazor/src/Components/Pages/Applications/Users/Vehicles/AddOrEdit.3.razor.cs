@@ -169,7 +169,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
 
     public async Task OnActionCompleted(ActionEventArgs<Kalender> args)
     {
-        var TenantDb = GetNewTenantDbContext(nameof(AddOrEdit));
+        await using var TenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
 
         // Date or view navigation changes the visible range, and the loaded list covers only the
         // old range.
