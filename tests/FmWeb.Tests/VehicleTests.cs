@@ -61,11 +61,34 @@ public class VehicleTests : TestHost
     }
 
     [Fact]
-    public async Task Leasing_tab_sums_the_running_contracts_also_after_a_delete()
+    public async Task New_vehicle_takes_its_id_at_the_first_save_so_that_a_damage_belongs_to_it()
+    {
+        var page = await SignInUserAndOpen<AddOrEdit>(("VehicleId", 0));
+        page.WaitForAssertion(() => Assert.Equal("Fahrzeug anlegen", page.Find("h5").TextContent));
+        Input(page, "Kennzeichen", "HH-NEU");
+        await ClickOn(page, "button", b => b.TextContent == "Speichern");
+        page.WaitForAssertion(() => Assert.Equal("Fahrzeug HH-NEU", page.Find("h5").TextContent));
+
+        var id = NewTenantDb(1).Fuhrparks.Single(f => f.Knummer == "HH-NEU").Pkwnr;
+        await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == "Schäden");
+        await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
+        Input(page, "Netto", "80");
+        await ClickOn(page, ".sf-dialog button", b => b.TextContent == "Speichern");
+        page.WaitForAssertion(() => Assert.Equal(id, NewTenantDb(1).Schaedens.Single().IdFuhrpark));
+    }
+
+    [Fact]
+    public async Task Leasing_tab_sums_the_running_contracts_also_after_an_edit_and_a_delete()
     {
         var page = await OpenTab("Leasingverträge");
         page.WaitForAssertion(() => Assert.Contains("Summe der laufenden Verträge: 350,00 €", page.Markup));
         Assert.Contains("Finanzierungsleasing: L-1", page.Markup);
+
+        await ClickOn(page, ".sf-grid-row", r => r.TextContent.Contains("W-2"));
+        await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Bearbeiten");
+        Input(page, "Betrag", "99.75");
+        await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
+        page.WaitForAssertion(() => Assert.Contains("Summe der laufenden Verträge: 399,75 €", page.Markup));
 
         await ClickOn(page, ".sf-grid-row", r => r.TextContent.Contains("W-2"));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Löschen");

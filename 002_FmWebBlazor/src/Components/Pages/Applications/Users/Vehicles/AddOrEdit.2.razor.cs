@@ -273,6 +273,10 @@ public partial class AddOrEdit : UserIdentityComponentBase
             foreach (var item in LeasingContracts)
                 item.Kfz = null;
 
+            // The sum and the financial leasing follow the saved contract, as after a delete.
+            FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp == 2000).OrderByDescending(x => x.VertrEnde).FirstOrDefault() ?? new Leasing();
+            LeasingSum = LeasingContracts.Where(x => x.VertrEnde > DateTime.Now).Sum(x => x.VertrBetrag ?? 0);
+
             StateHasChanged();
         }
         else

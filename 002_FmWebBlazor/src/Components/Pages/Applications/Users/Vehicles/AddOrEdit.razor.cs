@@ -178,6 +178,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
             TenantDb = GetNewTenantDbContext(nameof(AddOrEdit));
             TenantDb.Kfzs.Update(Kfz);
             await TenantDb.SaveChangesAsync();
+            // A new vehicle takes its stored id, so that what is added next belongs to it.
+            VehicleId = Kfz.Pkwnr;
             Toast.ShowSuccess("Das Fahrzeug wurde erfolgreich gespeichert.");
         }
         public void goToContracts()
