@@ -97,6 +97,7 @@ public class DriverAreaTests : DriverTestHost
 
         await ClickMenu(layout, 0, "Stornieren");
         layout.WaitForAssertion(() => Assert.Equal((int)ReservationState.Canceled, NewTenantDb(1).Kalenders.Find(1).ResStatus));
+        layout.WaitForAssertion(() => Assert.Equal("reservationstate error", layout.Find("td[data-label=Status] div").ClassName));
         layout.WaitForAssertion(() => Assert.Equal(2, layout.FindAll("td[data-label=Aktionen] button").Count));
         layout.FindAll("td[data-label=Aktionen] button")[0].Click();
         Assert.DoesNotContain(layout.WaitForElements(".mud-list-item"), i => i.TextContent.Contains("Stornieren"));

@@ -138,6 +138,7 @@ public class ReservationTests : DriverTestHost
         Assert.Equal(drivingService, request.IdFda.HasValue);
         Assert.Equal(drivingService ? new[] { "Zimmer 12" } : new string[0], db.Fahrdienstauftrags.Select(f => f.Zimmer).ToArray());
         Assert.Equal(drivingService ? 1 : 0, db.FdaOptionens.Count());
+        Assert.Equal(("erika@example.org", "Max Muster möchte  reservieren"), (db.Emails.Single().Mailadresse, db.Emails.Single().Nachricht));
     }
 
     [Fact]

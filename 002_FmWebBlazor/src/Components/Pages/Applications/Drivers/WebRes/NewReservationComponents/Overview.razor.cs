@@ -698,10 +698,14 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
                 await tenantDb.SaveChangesAsync();
             }
 
-            // No navigations are loaded on this path, so the mail gets whatever Kalender.Fuhrpark
-            // and Kalender.Fahrer currently hold.
+            // No vehicle is chosen on this path; the driver is loaded for the mail's text marks.
             if (Settings.ShouldSendReservationRequestMail)
             {
+                if (Kalender.IdFahrer.HasValue)
+                {
+                    await tenantDb.Entry(Kalender).Reference(x => x.Fahrer).LoadAsync();
+                }
+
                 await SendRequestReservationMail(Kalender.Fuhrpark, Kalender, Kalender.Fahrer, ReservationState.Requested, Settings, tenantDb);
             }
 
