@@ -198,33 +198,42 @@ public partial class AddOrEdit : UserIdentityComponentBase
             TenantDb.Leasings.Remove(args.Data);
             await TenantDb.SaveChangesAsync();
 
-            LeasingContracts = await TenantDb.Leasings
-                                            .AsNoTracking()
-                                            .OrderByDescending(x => x.VertrStart)
-                                            .Where(x => x.IdFuhrpark == VehicleId)
-                                            .ToArrayAsync();
-
-            foreach (var item in LeasingContracts)
-                item.Kfz = null;
-
-            // The financial leasing shown is the type 2000 contract with the latest end date; when
-            // there is none an empty Leasing stands in so bindings never see null.
-            FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp == 2000).OrderByDescending(x => x.VertrEnde)
-                                               .FirstOrDefault() ?? new Leasing();
-
-            // The sum starts again from the remaining running contracts; a null amount counts as 0.
-            LeasingSum = 0;
-            foreach (var item in LeasingContracts)
-            {
-                // Only contracts whose end lies after the current time count toward the sum; a
-                // contract with no end date is left out, because a comparison with null is false.
-                if (item.VertrEnde > DateTime.Now)
-                {
-                    LeasingSum = (LeasingSum ?? 0) + (item.VertrBetrag ?? 0);
-                }
-            }
+            await ReloadLeasingContracts();
         }
         #endregion
+    }
+
+    /// <summary>
+    /// Reloads the vehicle's contracts, then the financial leasing and the sum of the running
+    /// contracts, after a contract was deleted, added or edited.
+    /// </summary>
+    private async Task ReloadLeasingContracts()
+    {
+        LeasingContracts = await TenantDb.Leasings
+                                        .AsNoTracking()
+                                        .OrderByDescending(x => x.VertrStart)
+                                        .Where(x => x.IdFuhrpark == VehicleId)
+                                        .ToArrayAsync();
+
+        foreach (var item in LeasingContracts)
+            item.Kfz = null;
+
+        // The financial leasing shown is the type 2000 contract with the latest end date; when
+        // there is none an empty Leasing stands in so bindings never see null.
+        FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp == 2000).OrderByDescending(x => x.VertrEnde)
+                                           .FirstOrDefault() ?? new Leasing();
+
+        // The sum starts again from the remaining running contracts; a null amount counts as 0.
+        LeasingSum = 0;
+        foreach (var item in LeasingContracts)
+        {
+            // Only contracts whose end lies after the current time count toward the sum; a
+            // contract with no end date is left out, because a comparison with null is false.
+            if (item.VertrEnde > DateTime.Now)
+            {
+                LeasingSum = (LeasingSum ?? 0) + (item.VertrBetrag ?? 0);
+            }
+        }
     }
 
     async Task StartContractDialog()
@@ -263,19 +272,9 @@ public partial class AddOrEdit : UserIdentityComponentBase
             Toast.ShowSuccess("Der Vertrag wurde erfolgreich gespeichert.");
 
             // The list is reloaded without tracking and Kfz is cleared on every row, so the grid
-            // holds plain rows with no navigation graph attached to the vehicle.
-            LeasingContracts = await TenantDb.Leasings
-                                             .AsNoTracking()
-                                             .OrderByDescending(x => x.VertrStart)
-                                             .Where(x => x.IdFuhrpark == VehicleId)
-                                             .ToArrayAsync();
-
-            foreach (var item in LeasingContracts)
-                item.Kfz = null;
-
-            // The sum and the financial leasing follow the saved contract, as after a delete.
-            FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp == 2000).OrderByDescending(x => x.VertrEnde).FirstOrDefault() ?? new Leasing();
-            LeasingSum = LeasingContracts.Where(x => x.VertrEnde > DateTime.Now).Sum(x => x.VertrBetrag ?? 0);
+            // holds plain rows with no navigation graph attached to the vehicle; the sum and the
+            // financial leasing follow the saved contract.
+            await ReloadLeasingContracts();
 
             StateHasChanged();
         }
