@@ -160,28 +160,27 @@ public class VehicleTests : TestHost
         var page = await OpenTab("Wartung & Reparatur");
         page.WaitForAssertion(() => Assert.Single(page.FindAll(".sf-schedule-date.e-public-holiday")));
 
-        await ClickOn(page, ".sf-schedule-month td", td => td.QuerySelector(".sf-schedule-date")?.TextContent == "15");
+        static bool OnDay(AngleSharp.Dom.IElement td, string day) => td.QuerySelector(".sf-schedule-date")?.TextContent == day;
+        Task DragTo(string day) => page.InvokeAsync(async () =>
+        {
+            await page.Find(".sf-appointment").DragStartAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
+            await page.FindAll(".sf-schedule-month td").First(td => OnDay(td, day)).DropAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
+        });
+
+        await ClickOn(page, ".sf-schedule-month td", td => OnDay(td, "15"));
         Input(page, "Betreff", "Inspektion");
         await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Contains("Inspektion", page.Find(".sf-schedule-month").TextContent));
         var saved = NewTenantDb(1).Kalenders.Single();
         Assert.Equal((101, 15, 8), (saved.IdFuhrpark.Value, saved.StartDateTime.Day, saved.StartDateTime.Hour));
 
-        await page.InvokeAsync(async () =>
-        {
-            await page.Find(".sf-appointment").DragStartAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
-            await page.FindAll(".sf-schedule-month td").First(td => td.QuerySelector(".sf-schedule-date")?.TextContent == "20").DropAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
-        });
+        await DragTo("20");
         page.WaitForAssertion(() => Assert.Equal(20, NewTenantDb(1).Kalenders.Single().StartDateTime.Day));
         await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "›");
         page.WaitForAssertion(() => Assert.Empty(page.FindAll(".sf-appointment")));
         await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "‹");
         page.WaitForAssertion(() => page.Find(".sf-appointment"));
-        await page.InvokeAsync(async () =>
-        {
-            await page.Find(".sf-appointment").DragStartAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
-            await page.FindAll(".sf-schedule-month td").First(td => td.QuerySelector(".sf-schedule-date")?.TextContent == "22").DropAsync(new Microsoft.AspNetCore.Components.Web.DragEventArgs());
-        });
+        await DragTo("22");
         page.WaitForAssertion(() => Assert.Equal(22, NewTenantDb(1).Kalenders.Single().StartDateTime.Day));
 
         await ClickOn(page, ".sf-appointment-delete");
