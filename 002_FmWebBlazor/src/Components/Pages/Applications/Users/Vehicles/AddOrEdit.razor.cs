@@ -126,31 +126,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
                 // false both leave LeasingContracts and LeasingSum unset.
                 if (Fuhrpark.Leasing == true)
                 {
-                    // The query is untracked and sorted by VertrStart descending, so the grid
-                    // lists the newest start first.
-                    LeasingContracts = await TenantDb.Leasings.AsNoTracking().OrderByDescending(x => x.VertrStart).Where(x => x.IdFuhrpark == VehicleId).ToArrayAsync();
-
-                    // Clearing the Kfz back-reference on each untracked contract keeps the
-                    // navigation out of the objects the grid binds to.
-                    foreach (var item in LeasingContracts)
-                        item.Kfz = null!;
-
-                    LeasingSum = 0;
-
-                    // Among contracts of type 2000, the one with the latest VertrEnde is taken;
-                    // with none, an empty Leasing keeps FinancialLeasing non-null for binding.
-                    FinancialLeasing = LeasingContracts.Where(x => x.VertrTyp.GetValueOrDefault() == 2000).OrderByDescending(x => x.VertrEnde).FirstOrDefault() ?? new Leasing();
-
-                    foreach (var item in LeasingContracts)
-                    {
-                        // Only contracts whose end lies after now are counted; a null VertrEnde
-                        // compares false and is skipped. Example: amounts 300 running and 250
-                        // expired give a sum of 300.
-                        if (item.VertrEnde > DateTime.Now)
-                        {
-                            LeasingSum += item.VertrBetrag.GetValueOrDefault();
-                        }
-                    }
+                    await ReloadLeasingContracts();
                 }
             }
         }
