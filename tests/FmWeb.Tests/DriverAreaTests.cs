@@ -196,7 +196,7 @@ public class DriverAreaTests : DriverTestHost
 
         layout.Find(".sf-grid-row").Click();
         layout.FindAll(".sf-grid-tool").Single(b => b.TextContent == "Bearbeiten").Click();
-        layout.FindAll(".sf-grid-row input")[0].Change("200");
+        layout.WaitForElements(".sf-grid-row input")[0].Change("200");
         layout.FindAll(".sf-grid-row input")[1].Change("100");
         layout.FindAll(".sf-grid-tool").Single(b => b.TextContent == "Speichern").Click();
         layout.WaitForAssertion(() => Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message.StartsWith("Der KM-Stand am Anfang muss kleiner sein")));

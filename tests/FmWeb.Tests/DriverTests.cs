@@ -22,6 +22,8 @@ public class DriverTests : TestHost
         if (id != 0)
         {
             page.WaitForAssertion(() => Assert.Contains("Max Muster", page.Find("h5").TextContent));
+            // The licence classes are the page's last load on its context.
+            page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.DriverLicenses));
         }
         if (tab != null)
         {
@@ -74,12 +76,12 @@ public class DriverTests : TestHost
         async Task CheckAndSave(string licenceClass, bool exists)
         {
             page.WaitForElements("tbody tr").Single(r => r.QuerySelector("td").TextContent == licenceClass).QuerySelector("input[type=checkbox]").Change(exists);
-            await ClickOn(page, ".mud-tabs-panels button", b => b.TextContent == "Speichern");
+            await ClickOn(page, ".mud-tabs-panels button", b => b.TextContent == "Speichern", untilDone: true);
             page.WaitForAssertion(() => Assert.Equal(exists, NewTenantDb(1).FahrerRefs.Any(r => r.IdFahrerlaubnis == 2)));
         }
 
         await CheckAndSave("BE", true);
-        await ClickOn(page, ".mud-tabs-panels button", b => b.TextContent == "Speichern");
+        await ClickOn(page, ".mud-tabs-panels button", b => b.TextContent == "Speichern", untilDone: true);
         page.WaitForAssertion(() => Assert.Equal(2, NewTenantDb(1).FahrerRefs.Count()));
         await CheckAndSave("BE", false);
         await CheckAndSave("BE", true);
@@ -92,11 +94,13 @@ public class DriverTests : TestHost
         var page = await OpenDriver(0);
         Input(page, "Vorname *", "Nina");
         Input(page, "Name *", "Neu");
+        Select(page, "Standort", "Zentrale");
         await ClickOn(page, "button", b => b.TextContent == "Speichern" && !b.HasAttribute("disabled"));
         page.WaitForAssertion(() => Assert.NotNull(NewTenantDb(1).Fahrers.SingleOrDefault(f => f.Name == "Neu")));
         var id = NewTenantDb(1).Fahrers.Single(f => f.Name == "Neu").Id;
 
         await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == "Urlaub");
+        page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.Vacation));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Input(page, "Start", DateTime.Today.AddDays(10).ToString("yyyy-MM-dd"));
         Input(page, "Ende", DateTime.Today.AddDays(12).ToString("yyyy-MM-dd"));
@@ -108,22 +112,29 @@ public class DriverTests : TestHost
     public async Task Trainings_and_fines_are_added_through_their_dialogs()
     {
         TenantDb.Weiterbildungs.Add(new Weiterbildung { Id = 1, Bezeichnung = "Ladungssicherung" });
+        TenantDb.Adressens.Add(new Adressen { Id = 1, Typ = 2, Name = "Bußgeldstelle", Name2 = "Kiel" });
         TenantDb.SaveChanges();
         var page = await OpenDriver(1, "Weiterbildungen");
+        // Each tab loads its list on the page's context; the dialogs' loads must not overlap it.
+        var driver = page.FindComponent<AddOrEdit>().Instance;
+        page.WaitForAssertion(() => Assert.NotNull(driver.Trainings));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Select(page, "Weiterbildungsart", "Ladungssicherung");
         await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Contains("Ladungssicherung", page.Find(".sf-grid-table").TextContent));
 
         await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == "Strafmandate");
+        page.WaitForAssertion(() => Assert.NotNull(driver.Strafmandates));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         page.WaitForAssertion(() => Assert.Contains("Übersicht", page.Find(".sf-tab-header").TextContent));
         Input(page, "Aktenzeichen", "AZ 1");
         Select(page, "Fahrzeug auswählen", "HH-101");
+        // The addresses are the form's last load on the page's context; saving before it ends would overlap it.
+        Select(page, "Adresse auswählen", "Bußgeldstelle");
         await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Contains("AZ 1", page.Find(".sf-grid-table").TextContent));
         var fine = NewTenantDb(1).Strafmandates.Single();
-        Assert.Equal((1, 101), (fine.IdFahrer.Value, fine.IdFuhrpark.Value));
+        Assert.Equal((1, 101, 1), (fine.IdFahrer.Value, fine.IdFuhrpark.Value, fine.IdAdresse.Value));
     }
 
     [Fact]

@@ -83,13 +83,18 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
 
     /// <summary>
     /// Waits for the element and clicks it on the renderer's thread, so no render comes in between;
-    /// it does not wait for the handler (which may wait for a dialog).
+    /// it waits for the handler only when told to (a handler may wait for a dialog), so that the
+    /// next step does not meet a load or save still running on the page's context.
     /// </summary>
-    protected static async Task ClickOn<T>(IRenderedComponent<T> cut, string selector, Func<AngleSharp.Dom.IElement, bool> match = null) where T : Microsoft.AspNetCore.Components.IComponent
+    protected static async Task ClickOn<T>(IRenderedComponent<T> cut, string selector, Func<AngleSharp.Dom.IElement, bool> match = null, bool untilDone = false) where T : Microsoft.AspNetCore.Components.IComponent
     {
         match ??= _ => true;
         cut.WaitForAssertion(() => Assert.Contains(cut.FindAll(selector), e => match(e)));
-        await cut.InvokeAsync(() => { _ = cut.FindAll(selector).Last(e => match(e)).ClickAsync(new Microsoft.AspNetCore.Components.Web.MouseEventArgs()); });
+        await cut.InvokeAsync(() =>
+        {
+            var handler = cut.FindAll(selector).Last(e => match(e)).ClickAsync(new Microsoft.AspNetCore.Components.Web.MouseEventArgs());
+            return untilDone ? handler : Task.CompletedTask;
+        });
     }
 
     public FpSystemContext SystemDb { get; }

@@ -23,11 +23,16 @@ public class VehicleTests : TestHost
 
     private static string Rows<T>(IRenderedComponent<T> cut) where T : Microsoft.AspNetCore.Components.IComponent => string.Join("|", cut.FindAll("tbody tr").Select(r => r.TextContent));
 
-    private async Task<IRenderedComponent<FmWeb.Blazor.Shared.Users.UserLayout>> OpenTab(string tab)
+    private async Task<IRenderedComponent<FmWeb.Blazor.Shared.Users.UserLayout>> OpenTab(string tab = null)
     {
         var page = await SignInUserAndOpen<AddOrEdit>(("VehicleId", 101));
         page.WaitForAssertion(() => Assert.Contains("HH-101", page.Find("h5").TextContent));
-        await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == tab);
+        // Vehicle 101 is leased: its contracts and their sum are the page's last load on its context.
+        page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.LeasingSum));
+        if (tab != null)
+        {
+            await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == tab);
+        }
         return page;
     }
 
@@ -50,8 +55,7 @@ public class VehicleTests : TestHost
     [Fact]
     public async Task Vehicle_master_data_is_saved()
     {
-        var page = await SignInUserAndOpen<AddOrEdit>(("VehicleId", 101));
-        page.WaitForAssertion(() => Assert.Contains("HH-101", page.Find("h5").TextContent));
+        var page = await OpenTab();
         Input(page, "Kennzeichen", "HH-999");
         Select(page, "Fahrer", "Erika Chefin");
         await ClickOn(page, "button", b => b.TextContent == "Speichern");
@@ -66,6 +70,8 @@ public class VehicleTests : TestHost
         var page = await SignInUserAndOpen<AddOrEdit>(("VehicleId", 0));
         page.WaitForAssertion(() => Assert.Equal("Fahrzeug anlegen", page.Find("h5").TextContent));
         Input(page, "Kennzeichen", "HH-NEU");
+        // The fuel types are the page's last load on its context.
+        page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.FuelTypes));
         await ClickOn(page, "button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Equal("Fahrzeug HH-NEU", page.Find("h5").TextContent));
 
@@ -73,6 +79,8 @@ public class VehicleTests : TestHost
         await ClickOn(page, ".mud-tab", t => t.TextContent.Trim() == "Schäden");
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Input(page, "Netto", "80");
+        // The drivers are the damage grid's last load on its context.
+        Select(page, "Fahrer", "Max Muster");
         await ClickOn(page, ".sf-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Equal(id, NewTenantDb(1).Schaedens.Single().IdFuhrpark));
     }
@@ -105,6 +113,8 @@ public class VehicleTests : TestHost
         TenantDb.SaveChanges();
         var page = await OpenTab("Belege");
         page.WaitForAssertion(() => Assert.Contains("Wäsche", Rows(page)));
+        // The dialog takes the tab's lists as they stand when it opens; the electricity mixes come last.
+        page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.ElectroMix));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Select(page, "Mwst in %", "7");
         Input(page, "Betrag Brutto", "55.5");
@@ -139,10 +149,12 @@ public class VehicleTests : TestHost
         TenantDb.SaveChanges();
         var page = await OpenTab("Autohaus");
         page.WaitForAssertion(() => Assert.Contains("Autohaus Ost", page.Find(".mud-tabs-panels select").TextContent));
+        string Town() => page.FindAll(".sf-field").First(f => f.TextContent.StartsWith("Ort")).QuerySelector("input").GetAttribute("value");
         Input(page, "Ort", "Lübeck");
         Select(page, "Autohaus", "Autohaus Ost");
+        page.WaitForAssertion(() => Assert.Equal("Rostock", Town()));
         await ClickOn(page, "button", b => b.TextContent == "Wiederherstellen");
-        page.WaitForAssertion(() => Assert.Equal("Kiel", page.FindAll(".sf-field").First(f => f.TextContent.StartsWith("Ort")).QuerySelector("input").GetAttribute("value")));
+        page.WaitForAssertion(() => Assert.Equal("Kiel", Town()));
 
         await ClickOn(page, "button", b => b.TextContent == "Neues Autohaus");
         Input(page, "Name", "Autohaus Süd");
@@ -177,7 +189,8 @@ public class VehicleTests : TestHost
         await DragTo("20");
         page.WaitForAssertion(() => Assert.Equal(20, NewTenantDb(1).Kalenders.Single().StartDateTime.Day));
         await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "›");
-        page.WaitForAssertion(() => Assert.Empty(page.FindAll(".sf-appointment")));
+        // The next month's load must end before going back, or it would overwrite the month shown.
+        page.WaitForAssertion(() => Assert.Empty(page.FindComponent<AddOrEdit>().Instance.Appointments));
         await ClickOn(page, ".sf-schedule-toolbar button", b => b.TextContent == "‹");
         page.WaitForAssertion(() => page.Find(".sf-appointment"));
         await DragTo("22");
@@ -196,6 +209,7 @@ public class VehicleTests : TestHost
         page.WaitForAssertion(() => Assert.Contains("Delle", Rows(page)));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Input(page, "Netto", "250");
+        Select(page, "Fahrer", "Max Muster");
         await ClickOn(page, ".sf-dialog button", b => b.TextContent == "Speichern");
 
         page.WaitForAssertion(() => Assert.Contains("Summe aller Schäden: 350,00 €", page.Markup));
