@@ -3,6 +3,7 @@ using FmWeb.Blazor.Auth;
 using FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes;
 using FmWeb.Blazor.Components.Pages.Authentication;
 using FmWeb.Blazor.Extensions;
+using FmWeb.Blazor.Helpers;
 using FmWeb.Blazor.Models.Identities;
 using FmWeb.Blazor.Shared.Drivers;
 using FmWeb.Core.Enums.WebRes;
@@ -213,15 +214,22 @@ public class DriverAreaTests : DriverTestHost
     }
 
     [Fact]
-    public void Answer_link_of_a_mail_sets_the_reservation_state_and_shows_the_message()
+    public void Answer_link_of_a_mail_sets_the_reservation_state_and_shows_the_message_and_a_changed_link_does_nothing()
     {
         Seed.Reservation(TenantDb, 1, 1, 101, (int)ReservationState.Requested, Seed.Tomorrow);
         Seed.Reservation(TenantDb, 2, 1, null, (int)ReservationState.Requested, Seed.Tomorrow);
-        var page = Render<LoginSelection>(p => p.Add(x => x.reservationId, 1).Add(x => x.newState, (int)ReservationState.NotApproved).Add(x => x.driverId, 2).Add(x => x.tenantId, 1));
+        // The route values of the link that the request mail to Erika holds.
+        string[] Link(string textMark, int reservationId) => MailHelper.FillMailTextmarks(textMark, null, TenantDb.Kalenders.Find(reservationId), null, null, TenantDb.Fahrers.Find(2), ReservationState.Requested, 1, Configuration).Split('"')[1].Split('/')[^5..];
+        IRenderedComponent<LoginSelection> Open(string[] link, int? newState = null) => Render<LoginSelection>(p => p.Add(x => x.reservationId, int.Parse(link[0])).Add(x => x.newState, newState ?? int.Parse(link[1])).Add(x => x.driverId, int.Parse(link[2])).Add(x => x.tenantId, int.Parse(link[3])).Add(x => x.token, link[4]));
+
+        Assert.False(Open(Link("{ablehnen}", 1), (int)ReservationState.Fixed).Instance.requestReservation);
+        Assert.Equal((int)ReservationState.Requested, NewTenantDb(1).Kalenders.Find(1).ResStatus);
+
+        var page = Open(Link("{ablehnen}", 1));
         page.WaitForAssertion(() => Assert.Contains("Sie haben die Reservierung abgelehnt.", page.Markup));
         Assert.Equal((int)ReservationState.Rejected, NewTenantDb(1).Kalenders.Find(1).ResStatus);
 
-        var withoutVehicle = Render<LoginSelection>(p => p.Add(x => x.reservationId, 2).Add(x => x.newState, (int)ReservationState.Fixed).Add(x => x.driverId, 2).Add(x => x.tenantId, 1));
+        var withoutVehicle = Open(Link("{bestaetigen}", 2));
         withoutVehicle.WaitForAssertion(() => Assert.Contains("weisen Sie der Reservierung ein Fahrzeug zu", withoutVehicle.Markup));
         Assert.Equal((int)ReservationState.Requested, NewTenantDb(1).Kalenders.Find(2).ResStatus);
     }
@@ -241,6 +249,6 @@ public class DriverAreaTests : DriverTestHost
 
         var mail = tenant2.Emails.Single();
         Assert.Equal("erika@example.org", mail.Mailadresse);
-        Assert.StartsWith("Erika Chefin: Abgelehnt <a href=\"http://127.0.0.1:5000/applications/webres/anon/UpdateReservationStateAnonymous/1/2//2\"", mail.Nachricht);
+        Assert.StartsWith("Erika Chefin: Abgelehnt <a href=\"http://127.0.0.1:5000/applications/webres/anon/UpdateReservationStateAnonymous/1/2//2/" + MailHelper.AnswerLinkToken(Configuration, 1, 2, null, 2) + "\"", mail.Nachricht);
     }
 }

@@ -37,6 +37,7 @@ public abstract class TestHost : BunitContext, Xunit.IAsyncLifetime
             ["ConnectionStrings:FpSystemContext"] = $"Data Source={Folder}/FpSystem.db",
             ["ConnectionStrings:TenantContextTemplate"] = $"Data Source={Folder}/Flottenmanager{{0}}.db",
             ["ServerUrl"] = "http://127.0.0.1:5000",
+            ["AnswerLinkKey"] = "test-key",
         }).Build();
         JSInterop.Mode = JSRuntimeMode.Loose;
         Services.AddSingleton(Configuration);

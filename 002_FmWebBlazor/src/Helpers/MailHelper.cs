@@ -1,5 +1,7 @@
 namespace FmWeb.Blazor.Helpers;
 
+using System.Security.Cryptography;
+using System.Text;
 using ClientDb;
 using FmWeb.Core.Enums.WebRes;
 using Microsoft.Extensions.Configuration;
@@ -25,14 +27,18 @@ public static class MailHelper
                 .Replace("{zielort}", kalender?.Location)
                 .Replace("{reservierertelefon}", fahrer?.Handy)
                 .Replace("{verantwortlicher}", $"{verantwortlicher?.Vorname} {verantwortlicher?.Name}")
-                .Replace("{bestaetigen}", $"<a href=\"{configuration.GetValue<string>("ServerUrl")}/applications/webres/anon/UpdateReservationStateAnonymous/{kalender?.EventId}/{(int)ReservationState.Fixed}/{verantwortlicher?.Id}/{tenantId}\">Bestätigen</a>")
-                .Replace("{ablehnen}", $"<a href=\"{configuration.GetValue<string>("ServerUrl")}/applications/webres/anon/UpdateReservationStateAnonymous/{kalender?.EventId}/{(int)ReservationState.NotApproved}/{verantwortlicher?.Id}/{tenantId}\">Ablehnen</a>")
+                .Replace("{bestaetigen}", $"<a href=\"{configuration.GetValue<string>("ServerUrl")}/applications/webres/anon/UpdateReservationStateAnonymous/{kalender?.EventId}/{(int)ReservationState.Fixed}/{verantwortlicher?.Id}/{tenantId}/{AnswerLinkToken(configuration, kalender?.EventId, (int)ReservationState.Fixed, verantwortlicher?.Id, tenantId)}\">Bestätigen</a>")
+                .Replace("{ablehnen}", $"<a href=\"{configuration.GetValue<string>("ServerUrl")}/applications/webres/anon/UpdateReservationStateAnonymous/{kalender?.EventId}/{(int)ReservationState.NotApproved}/{verantwortlicher?.Id}/{tenantId}/{AnswerLinkToken(configuration, kalender?.EventId, (int)ReservationState.NotApproved, verantwortlicher?.Id, tenantId)}\">Ablehnen</a>")
                 .Replace("{bearbeiten}", $"<a href=\"{configuration.GetValue<string>("ServerUrl")}/applications/webres/editReservation/{kalender?.EventId}\">Bearbeiten</a>");
 
         if (mitfahrer != null)
         {
             result = result.Replace("{mitfahrertelefon}", mitfahrer.Handy)
                 .Replace("{mitfahrername}", $"{mitfahrer.Vorname} {mitfahrer.Name}");
+        }
+        else
+        {
+            result = result.Replace("{mitfahrertelefon}", string.Empty).Replace("{mitfahrername}", string.Empty);
         }
 
         switch (webResState)
@@ -49,5 +55,15 @@ public static class MailHelper
         }
 
         return result;
+    }
+
+    /// <summary>
+    /// Signs the reservation, state, driver and tenant of an answer link with the key
+    /// "AnswerLinkKey" of the settings, so that only the link of a mail changes a reservation.
+    /// </summary>
+    public static string AnswerLinkToken(IConfiguration configuration, int? reservationId, int state, int? driverId, int tenantId)
+    {
+        return Convert.ToHexString(HMACSHA256.HashData(Encoding.UTF8.GetBytes(configuration.GetValue<string>("AnswerLinkKey")!),
+            Encoding.UTF8.GetBytes($"{reservationId}/{state}/{driverId}/{tenantId}")));
     }
 }

@@ -1,3 +1,5 @@
+using System.Security.Cryptography;
+using System.Text;
 using ClientDb;
 using FmWeb.Blazor.Extensions;
 using FmWeb.Blazor.Factories;
@@ -13,6 +15,7 @@ namespace FmWeb.Blazor.Components.Pages.Authentication
 {
     [Route("/")]
     [Route("/applications/webres/anon/UpdateReservationStateAnonymous/{reservationId:int}/{newState:int}/{driverId:int}/{tenantId:int}")]
+    [Route("/applications/webres/anon/UpdateReservationStateAnonymous/{reservationId:int}/{newState:int}/{driverId:int}/{tenantId:int}/{token}")]
     public partial class LoginSelection
     {
         [Inject]
@@ -36,6 +39,9 @@ namespace FmWeb.Blazor.Components.Pages.Authentication
         [Parameter]
         public int? tenantId { get; set; }
 
+        [Parameter]
+        public string? token { get; set; }
+
         public bool requestReservation = false;
         private bool reservationCouldBeUpdated = true;
 
@@ -45,7 +51,9 @@ namespace FmWeb.Blazor.Components.Pages.Authentication
         {
             await base.OnAfterRenderAsync(firstRender);
 
-            if (reservationId.HasValue && driverId.HasValue && tenantId.HasValue && newState.HasValue && firstRender)
+            // Only a link whose token signs these values, as the mails build it, changes a reservation.
+            if (reservationId.HasValue && driverId.HasValue && tenantId.HasValue && newState.HasValue && firstRender
+                && CryptographicOperations.FixedTimeEquals(Encoding.UTF8.GetBytes(token ?? string.Empty), Encoding.UTF8.GetBytes(MailHelper.AnswerLinkToken(Configuration, reservationId, newState.Value, driverId, tenantId.Value))))
             {
                 requestReservation = true;
                 stateToSet = (ReservationState)newState.Value;
