@@ -57,11 +57,16 @@ public class SignInTests : TestHost
     public void User_sign_in_offers_only_the_assigned_tenants()
     {
         SystemDb.BezBenMen.AddRange(new BezBenMan { KeyBenutzer = 1, KeyMandant = 1 }, new BezBenMan { KeyBenutzer = 2, KeyMandant = 2 });
+        SystemDb.Benutzers.Add(new Benutzer { Kartnr = 4, Benutzer1 = "Dora", Kennwort = "d" });
         SystemDb.SaveChanges();
         var page = Render<User>();
         page.WaitForAssertion(() => Assert.Equal(new[] { "Nord" }, Options(page, 1)));
         page.FindAll("select")[0].Change("1");
         page.WaitForAssertion(() => Assert.Equal(new[] { "Süd" }, Options(page, 1)));
+        // Dora has no tenant: no tenant list, password or button.
+        page.FindAll("select")[0].Change("2");
+        page.WaitForAssertion(() => Assert.Single(page.FindAll("select")));
+        Assert.Empty(page.FindAll("button"));
     }
 
     [Fact]
@@ -94,6 +99,20 @@ public class SignInTests : TestHost
         Assert.Contains(JSInterop.Invocations, i => i.Identifier == "localStorage.setItem" && (string)i.Arguments[0] == "currentDriver");
         var state = await Services.GetRequiredService<CustomAuthStateProvider>().GetAuthenticationStateAsync();
         Assert.Equal(1, state.User.Identities.OfType<DriverIdentity>().Single().Id);
+
+        // Tenant Süd has only a blocked driver: no driver list, password or button.
+        using var tenant2 = NewTenantDb(2);
+        tenant2.Database.EnsureCreated();
+        tenant2.Fahrers.Add(new Fahrer { Id = 1, Vorname = "Ina", Name = "Aktiv", Fahrersperre = true });
+        tenant2.SaveChanges();
+        page.Find("select").Change("1");
+        page.WaitForAssertion(() => Assert.Single(page.FindAll("select")));
+        Assert.Empty(page.FindAll("button"));
+
+        // A driver without first name signs in with the initial of the name.
+        TenantDb.Fahrers.Add(new Fahrer { Id = 3, Name = "Ohne", Kennwort = "ohne" });
+        TenantDb.SaveChanges();
+        Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateDriverLogin(1, 3, "ohne"));
     }
 
     [Fact]

@@ -37,7 +37,7 @@ namespace FmWeb.Blazor.Auth
         try
         {
           // Protected storage needs JS interop, which is not available during prerendering; the
-          // catch then also runs.
+          // first catch then runs.
           var result = await localStorage.GetAsync<string>("currentDriver");
 
           if (result.Success)
@@ -49,10 +49,15 @@ namespace FmWeb.Blazor.Auth
             }
           }
         }
+        catch (InvalidOperationException)
+        {
+          // JS interop is not available yet (prerendering): the stored driver stays for the read
+          // of the interactive render.
+        }
         catch
         {
-          // Any read or parse failure removes the stored driver, so a broken entry does not fail
-          // on every check.
+          // Any other read or parse failure removes the stored driver, so a broken entry does not
+          // fail on every check.
           await localStorage.DeleteAsync("currentDriver");
         }
       }
@@ -74,6 +79,9 @@ namespace FmWeb.Blazor.Auth
               currentUser.AddIdentity(cachedUser);
             }   
           }
+        }
+        catch (InvalidOperationException)
+        {
         }
         catch
         {

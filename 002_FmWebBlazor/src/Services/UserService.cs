@@ -44,7 +44,7 @@ namespace FmWeb.Blazor.Services
                 {
                     DisplayName = driver.DisplayName,
                     Id = driver.Id,
-                    Initials = driver.Vorname.Substring(0, 1) + driver.Name.Substring(0, 1),
+                    Initials = driver.Vorname?.Substring(0, Math.Min(1, driver.Vorname.Length)) + driver.Name?.Substring(0, Math.Min(1, driver.Name.Length)),
                     IsWebResManager = driver.ResManager ?? false,
                     TenantId = tenantId,
                     LocationId = driver.IdStandort

@@ -100,9 +100,9 @@ public class DriverBase : ComponentBase
           Value = x.Id
         })
         .ToArray();
-    // Throws if the tenant has no eligible drivers; otherwise the first driver by display name is
-    // preselected.
-    this.LoginModel.UserId = driverDropdownValues.First().Value;
+    // The first driver by display name is preselected; a tenant without eligible drivers leaves
+    // the list empty.
+    this.LoginModel.UserId = driverDropdownValues.FirstOrDefault()?.Value ?? default;
   }
 
   public async Task Login()

@@ -102,8 +102,8 @@ public class UserBase : ComponentBase
           .ToArray();
     }
 
-    // Throws if the selected user has no assigned tenant while assignments exist.
-    this.LoginModel.TenantId = tenantDropdownValues.First().Value;
+    // A user without an assigned tenant, while assignments exist, gets an empty list.
+    this.LoginModel.TenantId = tenantDropdownValues.FirstOrDefault()?.Value ?? default;
   }
 
   public async Task Login()
