@@ -66,6 +66,47 @@ public class ReservationTests : DriverTestHost
         layout.WaitForAssertion(() => Assert.Single(broadcasts));
     }
 
+    private static bool CanGoOn(IRenderedComponent<FmWeb.Blazor.Shared.Drivers.DriverLayout> layout) =>
+        layout.FindAll("button").Any(b => b.TextContent.Trim() == "Weiter" && !b.HasAttribute("disabled"));
+
+    [Fact]
+    public async Task Changed_trip_data_drop_the_chosen_ride_or_vehicle_that_no_longer_fits()
+    {
+        Settings(s => { s.CanAppendAppointment = true; });
+        Seed.Reservation(TenantDb, 1, 2, 101, (int)ReservationState.Confirmed, Start.AddHours(-1), "Mitfahrt");
+        Seed.Reservation(TenantDb, 2, 2, 102, (int)ReservationState.Requested, Start.AddDays(1));
+        var layout = await SignInAndOpen<NewReservation>(1, "max");
+        FillTripData(layout, "Berlin");
+        // Without a passenger count the first step is not complete.
+        Input(layout, "Anzahl Mitfahrer", "");
+        layout.WaitForAssertion(() => Assert.False(CanGoOn(layout)));
+        Input(layout, "Anzahl Mitfahrer", "0");
+        await Click(layout, "Weiter");
+        await ClickOn(layout, ".sf-grid-row", r => r.TextContent.Contains("Erika Chefin"));
+        await Click(layout, "Zurück");
+
+        // Kiel has no ride to join: the ride chosen for Berlin is dropped.
+        Input(layout, "Fahrtziel", "Kiel");
+        await Click(layout, "Weiter");
+        layout.WaitForAssertion(() => Assert.Equal(new[] { "HH-102", "HH-103" }, layout.FindAll(".sf-grid-row b").Select(b => b.TextContent)));
+        await ClickOn(layout, ".sf-grid-row", r => r.TextContent.Contains("HH-102"));
+        await Click(layout, "Zurück");
+        // A day later HH-102 is busy: it is no longer chosen.
+        Input(layout, "Startzeit:", Start.AddDays(1).ToString("yyyy-MM-ddTHH:mm"));
+        Input(layout, "Endzeit:", Start.AddDays(1).AddHours(3).ToString("yyyy-MM-ddTHH:mm"));
+        await Click(layout, "Weiter");
+        layout.WaitForAssertion(() => Assert.Equal(new[] { "HH-101", "HH-103" }, layout.FindAll(".sf-grid-row b").Select(b => b.TextContent)));
+        Assert.False(CanGoOn(layout));
+        await ClickOn(layout, ".sf-grid-row", r => r.TextContent.Contains("HH-101"));
+        await Click(layout, "Weiter");
+        await Click(layout, "Fahrzeug reservieren");
+
+        layout.WaitForAssertion(() => Assert.Equal("/applications/webres/dashboard", Path));
+        using var db = NewTenantDb(1);
+        Assert.Equal((101, Start.AddDays(1)), db.Kalenders.Where(k => k.IdFahrer == 1).Select(k => new { k.IdFuhrpark, k.StartDateTime }).AsEnumerable().Select(k => (k.IdFuhrpark.Value, k.StartDateTime)).Single());
+        Assert.Null(db.Kalenders.Find(1).AdditionalDriverIds);
+    }
+
     [Fact]
     public async Task Free_vehicles_leave_out_busy_blocked_foreign_pool_too_small_and_expiring_leasing_vehicles()
     {
@@ -123,12 +164,18 @@ public class ReservationTests : DriverTestHost
         TenantDb.SaveChanges();
         var layout = await SignInAndOpen<NewReservation>(1, "max");
         FillTripData(layout, "Lübeck");
+        // Without an end time the first step is not complete.
+        Input(layout, "Endzeit:", "");
+        layout.WaitForAssertion(() => Assert.False(CanGoOn(layout)));
+        Input(layout, "Endzeit:", Start.AddHours(3).ToString("yyyy-MM-ddTHH:mm"));
         await Click(layout, "Weiter");
         if (drivingService)
         {
             Input(layout, "FDA_KEY_CAP_DE_3", "Zimmer 12");
             await Click(layout, "Weiter");
         }
+        // A hub connection that is down skips the broadcast; the request is filed all the same.
+        await layout.Instance.NewReservationHub.StopAsync();
         await Click(layout, "Fahrantrag stellen");
 
         layout.WaitForAssertion(() => Assert.Equal("/applications/webres/dashboard", Path));

@@ -52,9 +52,8 @@ public partial class EditReservation : DriverIdentityComponentBase
         await base.OnAfterRenderAsync(firstRender);
         if (firstRender)
         {
-            // Users who are not WebRes managers are sent to the dashboard. The rest of the method
-            // still runs, because there is no return after the redirect.
-            if (!Identity.IsWebResManager) NavigationManager.NavigateTo("/applications/webres/dashboard", false, false);
+            // Users who are not WebRes managers are sent to the dashboard, and nothing is loaded.
+            if (!Identity.IsWebResManager) { NavigationManager.NavigateTo("/applications/webres/dashboard", false, false); return; }
             using ClientDb.Flottenmanager001Context tenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
 
             Settings = await SettingsHelper.GetWebResSettings(tenantDb);

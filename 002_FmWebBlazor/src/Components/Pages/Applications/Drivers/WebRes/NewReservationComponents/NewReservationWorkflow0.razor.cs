@@ -488,6 +488,8 @@ public class NewReservationWorkflow0 : DriverIdentityComponentBase
         // throws.
         var countryName = CountryDropdownValues.First(x => x.Value == kalender.CountryId.Value).DisplayText;
         AppendableReservations = await tenantDb.Kalenders.GetAppendableReservations(countryName, kalender.StartDateTime, kalender.CountryId.Value, kalender.Location).IncludeAllNeededProportiesForGrid().ToListAsync();
+        // A trip picked before that no longer fits the changed data is dropped.
+        if (!AppendableReservations.Any(x => x.EventId == ReservationToAppend?.EventId)) ReservationToAppend = null;
 
         StateHasChanged();
     }
@@ -503,6 +505,8 @@ public class NewReservationWorkflow0 : DriverIdentityComponentBase
             kalender.StartDateTime, kalender.EndDateTime.Value, kalender.CountryId.Value, kalender.CountPassenger.Value, kalender.IdFahrer.Value);
 
         Vehicles = vehiclesBasedOnService.ToList();
+        // A vehicle chosen before that is no longer free for the changed data is dropped.
+        if (!Vehicles.Any(x => x.Pkwnr == kalender.IdFuhrpark)) kalender.IdFuhrpark = null;
     }
 
     public async Task GetSelectedVehicle(RowSelectEventArgs<Kfz> args)
@@ -523,10 +527,12 @@ public class NewReservationWorkflow0 : DriverIdentityComponentBase
             return false;
         }
 
-        // The end time is required. The start must be strictly after MinDateTime, the end strictly
-        // after the start, and the end strictly before MaxDateTime. For example, with MinDateTime
-        // 10:30, a start of 10:30 is rejected and a start of 10:31 is accepted.
-        if (!kalender.EndDateTime.HasValue || kalender.StartDateTime <= MinDateTime || kalender.EndDateTime <= kalender.StartDateTime || kalender.EndDateTime >= MaxDateTime)
+        // The end time, the driver and the passenger count are required. The start must be
+        // strictly after MinDateTime, the end strictly after the start, and the end strictly
+        // before MaxDateTime. For example, with MinDateTime 10:30, a start of 10:30 is rejected
+        // and a start of 10:31 is accepted.
+        if (!kalender.EndDateTime.HasValue || kalender.StartDateTime <= MinDateTime || kalender.EndDateTime <= kalender.StartDateTime || kalender.EndDateTime >= MaxDateTime
+            || !kalender.IdFahrer.HasValue || !kalender.CountPassenger.HasValue)
         {
             return false;
         }

@@ -521,8 +521,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
 
             // All three bounds are strict. For example, with a 30-minute lead time set at 10:00,
             // MinDateTime is 10:30, so a start of exactly 10:30 is rejected and 10:31 is accepted.
-            // The end must be after the start and before MaxDateTime.
-            if (kalender.StartDateTime <= MinDateTime ||
+            // The end is required, after the start and before MaxDateTime.
+            if (!kalender.EndDateTime.HasValue || kalender.StartDateTime <= MinDateTime ||
                 kalender.EndDateTime <= kalender.StartDateTime ||
                 kalender.EndDateTime >= MaxDateTime)
             {

@@ -508,8 +508,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             Toast.ShowSuccess("Das Fahrzeug wurde erfolgreich reserviert.");
 
             // Unlike ReserveUserVehicle, the broadcast runs without a try block. It is skipped
-            // when no layout or hub is available, but it does not start the connection.
-            if (DriverLayout != null && DriverLayout.NewReservationHub != null)
+            // when no layout or connected hub is available; it does not start the connection.
+            if (DriverLayout != null && DriverLayout.NewReservationHub != null && DriverLayout.NewReservationHub.State == HubConnectionState.Connected)
             {
                 await DriverLayout.NewReservationHub.SendAsync("Broadcast", $"Eine neue Reservierung von {DriverIdentity.DisplayName} ist eingegangen.");
             }
@@ -711,7 +711,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
 
             Toast.ShowSuccess("Die Reservierung ist erfolgreich eingegangen.");
 
-            if (DriverLayout != null && DriverLayout.NewReservationHub != null)
+            // The request is saved; a hub that is not connected skips the broadcast.
+            if (DriverLayout != null && DriverLayout.NewReservationHub != null && DriverLayout.NewReservationHub.State == HubConnectionState.Connected)
             {
                 await DriverLayout.NewReservationHub.SendAsync("Broadcast", $"Eine neue Reservierung von {DriverIdentity.DisplayName} ist eingegangen.");
             }
