@@ -123,5 +123,10 @@ public class DispoTests : TestHost
         Assert.Equal(start.AddDays(9), Dates("FREQ=DAILY;INTERVAL=1;UNTIL=20260311T000000Z;").Last());
         Assert.Equal(43, Dates("FREQ=DAILY;INTERVAL=1;").Length);
         Assert.Equal(Enumerable.Range(0, 14).Select(w => start.AddDays(7 * w)), Dates("FREQ=WEEKLY;BYDAY=MO;INTERVAL=1;UNTIL=20260601T000000Z;"));
+        // Day 30 is the 30th also in 31-day months; day 29 from a common February starts on its last day.
+        Assert.Equal(new[] { start.AddDays(28), start.AddDays(28).AddMonths(1) }, Dates("FREQ=MONTHLY;BYMONTHDAY=30;INTERVAL=1;COUNT=2;"));
+        Assert.Equal(new[] { new DateTime(2027, 2, 28, 9, 0, 0), new DateTime(2027, 3, 29, 9, 0, 0) }, RecurrenceDateGenerator.GetRecurrenceDateTimeCollection("FREQ=MONTHLY;BYMONTHDAY=29;INTERVAL=1;COUNT=2;", new DateTime(2027, 2, 10, 9, 0, 0)));
+        // UNTIL before April's second Tuesday ends the series in March.
+        Assert.Equal(new[] { new DateTime(2026, 3, 10, 9, 0, 0) }, Dates("FREQ=MONTHLY;BYDAY=TU;BYSETPOS=2;INTERVAL=1;UNTIL=20260410T000000Z;"));
     }
 }

@@ -81,7 +81,7 @@ namespace FmWeb.Blazor.Helpers
                 {
                     // Only the calendar date of UNTIL is kept. The time is set to 23:59 so that
                     // the whole last day is included.
-                    endDate = DateTime.ParseExact(until, "yyyyMMddTHHmmssZ", CultureInfo.CurrentUICulture);
+                    endDate = DateTime.ParseExact(until, "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture);
                     endDate = new DateTime(endDate.Value.Year, endDate.Value.Month, endDate.Value.Day, 23, 59, 0);
                     if (isLoadOnDemand)
                     {
@@ -110,10 +110,13 @@ namespace FmWeb.Blazor.Helpers
                     // BYDAY lists, and INTERVAL is not read.
                     if (rRule.Contains("BYDAY"))
                     {
-                        while (recurrenceDates.Count < j || (endDate != null && startDate <= endDate))
+                        // The count covers every weekday from the start, also those before a range.
+                        int weekDays = 0;
+                        while (weekDays < j || (endDate != null && startDate <= endDate))
                         {
                             if (startDate.DayOfWeek != DayOfWeek.Sunday && startDate.DayOfWeek != DayOfWeek.Saturday)
                             {
+                                weekDays++;
                                 if (isLoadOnDemand)
                                 {
                                     if (startDate >= specificStartDate.Value && startDate <= specificEndDate.Value)
@@ -126,8 +129,8 @@ namespace FmWeb.Blazor.Helpers
                                     recurrenceDates.Add(startDate);
                                 }
                             }
-                            // Dates past the range add nothing to the count, so without this break
-                            // the count condition could keep the loop going forever.
+                            // Dates past the range are not added, so the loop ends at the range's
+                            // end.
                             if (isLoadOnDemand && startDate > specificEndDate.Value)
                                 break;
                             startDate = startDate.AddDays(1);
@@ -200,18 +203,19 @@ namespace FmWeb.Blazor.Helpers
                     if (byMonthDayIndex == "BYMONTHDAY")
                     {
                         int monthDayVal = int.Parse(byMonthDay);
-                        // Values of 30 and above take the month-end branch, so 30 and 31 always
-                        // land on the last day of each month.
-                        if (monthDayVal < 30)
+                        // Values of 31 and above take the month-end branch, so 31 always lands on
+                        // the last day of each month.
+                        if (monthDayVal < 31)
                         {
                             int startDateDay = int.Parse(recurrenceStartDate.Day.ToString());
-                            DateTime dateValue = new DateTime(startDate.Year, startDate.Month, monthDayVal, startDate.Hour, startDate.Minute, startDate.Second);
+                            // A start month that lacks the day (February) starts on its last day.
+                            DateTime dateValue = new DateTime(startDate.Year, startDate.Month, Math.Min(monthDayVal, DateTime.DaysInMonth(startDate.Year, startDate.Month)), startDate.Hour, startDate.Minute, startDate.Second);
                             // A requested day that has already passed in the start month moves to
                             // the next month. Example: start 20 Mar with BYMONTHDAY=5 gives 5 Apr.
                             startDate = (monthDayVal < startDateDay) ? dateValue.AddMonths(1) : dateValue;
                             for (int i = 0; i < j || (endDate != null && startDate <= endDate); i++)
                             {
-                                // Only February can be shorter than a day under 30, so only
+                                // Only February can be shorter than a day under 31, so only
                                 // February is clamped, e.g. 29 becomes 28 Feb in a non-leap year.
                                 if (startDate.Month == 2 && monthDayVal > 28)
                                 {
@@ -231,8 +235,9 @@ namespace FmWeb.Blazor.Helpers
                                     }
                                     startDate = startDate.AddMonths(intervalVal);
                                     // Restores the requested day after the clamp, so the month
-                                    // after February gets 29 again rather than 28.
-                                    startDate = new DateTime(startDate.Year, startDate.Month, monthDayVal, startDate.Hour, startDate.Minute, startDate.Second);
+                                    // after February gets 29 again rather than 28 (a yearly step
+                                    // onto February keeps its last day).
+                                    startDate = new DateTime(startDate.Year, startDate.Month, Math.Min(monthDayVal, DateTime.DaysInMonth(startDate.Year, startDate.Month)), startDate.Hour, startDate.Minute, startDate.Second);
                                 }
                                 else
                                 {
@@ -311,6 +316,10 @@ namespace FmWeb.Blazor.Helpers
                                 startDate = startDate.AddDays(WeekDay);
                             }
 
+                            // The loop checks the month's 1st; a weekday after UNTIL ends the series
+                            // once the count is reached.
+                            if (endDate != null && startDate > endDate && i >= j)
+                                break;
                             // A candidate before the start is moved a month on. The next pass then
                             // recomputes the weekday from that month's 1st.
                             if (startDate.CompareTo(recurrenceStartDate) < 0)
@@ -344,7 +353,7 @@ namespace FmWeb.Blazor.Helpers
                                 }
                                 else
                                 {
-                                    startDate = startDate.AddMonths(intervalVal).AddDays(-(startDate.Day - 1));
+                                    startDate = startDate.AddDays(-(startDate.Day - 1)).AddMonths(intervalVal);
                                 }
                                 // Counts every occurrence from the start, including those before
                                 // the visible range.
@@ -558,7 +567,7 @@ namespace FmWeb.Blazor.Helpers
                 {
                     // Compares calendar days only, so an exclusion removes every occurrence on
                     // that day, whatever its time.
-                    recurrenceDates = new ObservableCollection<DateTime>(recurrenceDates.ToList().FindAll(exDate => exDate.Date != DateTime.ParseExact(date, "yyyyMMddTHHmmssZ", CultureInfo.CurrentUICulture).Date));
+                    recurrenceDates = new ObservableCollection<DateTime>(recurrenceDates.ToList().FindAll(exDate => exDate.Date != DateTime.ParseExact(date, "yyyyMMddTHHmmssZ", CultureInfo.InvariantCulture).Date));
                 }
             }
             return recurrenceDates;
