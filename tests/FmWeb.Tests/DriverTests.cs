@@ -1,6 +1,8 @@
 using Bunit;
 using ClientDb;
 using FmWeb.Blazor.Components.Pages.Applications.Users.Drivers;
+using Microsoft.Extensions.DependencyInjection;
+using MudBlazor;
 using Xunit;
 
 namespace FmWeb.Tests;
@@ -103,9 +105,21 @@ public class DriverTests : TestHost
         page.WaitForAssertion(() => Assert.NotNull(page.FindComponent<AddOrEdit>().Instance.Vacation));
         await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Hinzufügen");
         Input(page, "Start", DateTime.Today.AddDays(10).ToString("yyyy-MM-dd"));
+        await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern", untilDone: true);
+        Assert.Contains(Services.GetRequiredService<ISnackbar>().ShownSnackbars, s => s.Message == "Bitte Start und Ende angeben.");
         Input(page, "Ende", DateTime.Today.AddDays(12).ToString("yyyy-MM-dd"));
         await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
         page.WaitForAssertion(() => Assert.Equal(id, NewTenantDb(1).FahrerUrlaubs.Single().IdFahrer));
+
+        // Editing keeps the creation time.
+        var created = NewTenantDb(1).FahrerUrlaubs.Single().Angelegt;
+        page.WaitForAssertion(() => Assert.Single(page.FindAll(".sf-grid-row")));
+        await ClickOn(page, ".sf-grid-row");
+        await ClickOn(page, ".sf-grid-tool", b => b.TextContent == "Bearbeiten");
+        Input(page, "Ende", DateTime.Today.AddDays(13).ToString("yyyy-MM-dd"));
+        await ClickOn(page, ".mud-dialog button", b => b.TextContent == "Speichern");
+        page.WaitForAssertion(() => Assert.Equal(3, NewTenantDb(1).FahrerUrlaubs.Single().Tage));
+        Assert.Equal(created, NewTenantDb(1).FahrerUrlaubs.Single().Angelegt);
     }
 
     [Fact]

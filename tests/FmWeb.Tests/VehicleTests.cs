@@ -145,11 +145,19 @@ public class VehicleTests : TestHost
     public async Task Car_dealer_restore_keeps_the_stored_dealer_and_a_new_dealer_is_linked_to_the_vehicle()
     {
         TenantDb.Adressens.AddRange(new Adressen { Id = 1, Typ = 2, Name = "Autohaus", Name2 = "Nord", Ort = "Kiel" }, new Adressen { Id = 2, Typ = 2, Name = "Autohaus", Name2 = "Ost", Ort = "Rostock" });
-        TenantDb.Kfzs.Find(101).IdAdressenAutohaus = 1;
         TenantDb.SaveChanges();
         var page = await OpenTab("Autohaus");
         page.WaitForAssertion(() => Assert.Contains("Autohaus Ost", page.Find(".mud-tabs-panels select").TextContent));
         string Town() => page.FindAll(".sf-field").First(f => f.TextContent.StartsWith("Ort")).QuerySelector("input").GetAttribute("value");
+        // Without a dealer, restore finds none; once one is stored, it brings it.
+        await ClickOn(page, "button", b => b.TextContent == "Wiederherstellen", untilDone: true);
+        using (var db = NewTenantDb(1))
+        {
+            db.Kfzs.Find(101).IdAdressenAutohaus = 1;
+            db.SaveChanges();
+        }
+        await ClickOn(page, "button", b => b.TextContent == "Wiederherstellen");
+        page.WaitForAssertion(() => Assert.Equal("Kiel", Town()));
         Input(page, "Ort", "Lübeck");
         Select(page, "Autohaus", "Autohaus Ost");
         page.WaitForAssertion(() => Assert.Equal("Rostock", Town()));

@@ -225,7 +225,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Components
             }
 
             AddItem(items, 5, 12, 6, NumericTextBoxFragment<double?>("Netto", DamageAddOrEdit!.KostenSumme, value => DamageAddOrEdit!.KostenSumme = value, () => DamageAddOrEdit!.KostenSumme));
-            AddItem(items, 6, 12, 6, DatePickerFragment("Gemeldet am", DamageAddOrEdit!.Kostenausgleich, value => DamageAddOrEdit!.Kostenausgleich = value, () => DamageAddOrEdit!.Kostenausgleich));
+            AddItem(items, 6, 12, 6, DatePickerFragment("Kostenausgleich am", DamageAddOrEdit!.Kostenausgleich, value => DamageAddOrEdit!.Kostenausgleich = value, () => DamageAddOrEdit!.Kostenausgleich));
             AddItem(items, 7, 12, 6, NumericTextBoxFragment<double?>("Eigenanteil", DamageAddOrEdit!.KostenEigenanteil, value => DamageAddOrEdit!.KostenEigenanteil = value, () => DamageAddOrEdit!.KostenEigenanteil));
             AddItem(items, 8, 12, 6, DatePickerFragment("Abgeschlossen am", DamageAddOrEdit!.WAusgangDate, value => DamageAddOrEdit!.WAusgangDate = value, () => DamageAddOrEdit!.WAusgangDate));
             AddItem(items, 9, 12, 6, NumericTextBoxFragment<double?>("Fehlbetrag", DamageAddOrEdit!.VsDiffFehlbetrag, value => DamageAddOrEdit!.VsDiffFehlbetrag = value, () => DamageAddOrEdit!.VsDiffFehlbetrag));

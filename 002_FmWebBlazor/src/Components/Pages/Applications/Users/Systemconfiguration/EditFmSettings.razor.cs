@@ -108,14 +108,15 @@ public class EditFmSettings : UserIdentityComponentBase
     public async Task Save()
     {
         var key = "FmSettings";
+        // The delete and the insert are two saves in one transaction; if the insert fails, the
+        // settings row stays.
+        await using var transaction = await FpSystemContext.Database.BeginTransactionAsync();
 
-        // Any existing row with this key is deleted and committed before the new one is added, so
-        // the store keeps a single "FmSettings" row instead of updating it in place.
+        // Any existing row with this key is deleted before the new one is added, so the store
+        // keeps a single "FmSettings" row instead of updating it in place.
         if (await FpSystemContext.Konfigurations.FirstOrDefaultAsync(x => x.Key == key) is { } konfiguration)
         {
             FpSystemContext.Konfigurations.Remove(konfiguration);
-            // The delete and the insert are two separate commits; if the insert fails, the
-            // settings row is already gone.
             await FpSystemContext.SaveChangesAsync();
         }
 
@@ -127,6 +128,7 @@ public class EditFmSettings : UserIdentityComponentBase
         
         
         await FpSystemContext.SaveChangesAsync();
+        await transaction.CommitAsync();
         
         // Reached only when both saves succeed; an exception skips the toast and leaves the page
         // as it is.

@@ -439,13 +439,15 @@ public class EditWebResSettings : UserIdentityComponentBase
     /// <summary>
     /// Stores the whole settings object as one JSON row under the "WebResSettings" key of the
     /// tenant's configuration table. Any existing row is deleted and saved first, then a new row is
-    /// inserted with a fresh UTC change time. So the row is replaced rather than updated, and every
-    /// property of WebResSettings is written, including ones hidden on the page.
+    /// inserted with a fresh UTC change time, in one transaction. So the row is replaced rather than
+    /// updated, and every property of WebResSettings is written, including ones hidden on the page.
     /// </summary>
     public async Task Save()
     {
         const string key = "WebResSettings";
         using var tenantDb = DbContextFactory.GetFlottenmanager001Context(Identity.TenantId, Configuration, LoggerFactory);
+        // One transaction holds the delete and the insert, so a failed insert keeps the old row.
+        await using var transaction = await tenantDb.Database.BeginTransactionAsync();
         var configSettingsToRemove = await tenantDb.Konfigurations.FirstOrDefaultAsync(x => x.Key == key);
         if (configSettingsToRemove is not null)
         {
@@ -459,6 +461,7 @@ public class EditWebResSettings : UserIdentityComponentBase
             Geaendert = DateTime.UtcNow
         });
         await tenantDb.SaveChangesAsync();
+        await transaction.CommitAsync();
 
         // Runs once per template field after the settings row is saved. Each call saves on its
         // own, so Webresdefs is brought up to date one template at a time.

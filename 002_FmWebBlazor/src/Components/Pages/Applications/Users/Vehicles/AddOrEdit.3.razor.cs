@@ -279,7 +279,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
             // unsaved selection.
             TenantDb.ChangeTracker.Clear();
             Kfz = await TenantDb.Kfzs.Include(x => x.Fuhrpark).FirstAsync(x => x.Pkwnr == VehicleId);
-            TenantDb.Entry(CarDealer).State = EntityState.Detached;
+            if (CarDealer is not null) TenantDb.Entry(CarDealer).State = EntityState.Detached;
             CarDealer = await TenantDb.Adressens.FindAsync(Kfz.IdAdressenAutohaus);
             StateHasChanged();
         }

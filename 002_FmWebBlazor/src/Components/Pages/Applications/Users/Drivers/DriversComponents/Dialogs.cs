@@ -217,9 +217,8 @@ public class TrainingDialog : ComponentBase
         // The record is always bound to the dialog's DriverId, so an edited record passed in for
         // another driver is moved to this one on save.
         TrainingToEdit.IdFahrer = DriverId;
-        // Angelegt is overwritten on every save, edits included. It holds the time of the last
-        // save in the server's local time.
-        TrainingToEdit.Angelegt = DateTime.Now;
+        // Angelegt keeps the time of the first save, in the server's local time.
+        TrainingToEdit.Angelegt ??= DateTime.Now;
 
         // Only a new record (Id 0) is added to the context. An existing one is saved only if
         // TenantDb already tracks it, because no Update call is made here.

@@ -156,11 +156,17 @@ public class VacationDialog : UserIdentityComponentBase
     
     public async Task SaveVacationRequestAddOrEdit()
     {
-        VacationRequestToEdit.IdFahrer = DriverId;
-        VacationRequestToEdit.Angelegt = DateTime.Now;
-        VacationRequestToEdit.Geaendert = DateTime.Now;
-        VacationRequestToEdit.AngelegtDurch = Identity.Id;
         // Both Start and Ende must be set before saving, since .Value throws on a null date.
+        if (!VacationRequestToEdit.Start.HasValue || !VacationRequestToEdit.Ende.HasValue)
+        {
+            Toast.ShowError("Bitte Start und Ende angeben.");
+            return;
+        }
+        VacationRequestToEdit.IdFahrer = DriverId;
+        // Creation time and creator stay those of the first save.
+        VacationRequestToEdit.Angelegt ??= DateTime.Now;
+        VacationRequestToEdit.Geaendert = DateTime.Now;
+        VacationRequestToEdit.AngelegtDurch ??= Identity.Id;
         // Convert.ToInt32 rounds the fractional day count to the nearest integer, so midnight of
         // the 1st to midnight of the 5th gives 4, and a start and end on the same day gives 0.
         VacationRequestToEdit.Tage = Convert.ToInt32((VacationRequestToEdit.Ende.Value -  VacationRequestToEdit.Start.Value).TotalDays);

@@ -61,10 +61,9 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles.VehicleCompo
             {
                 title.OpenComponent<MudText>(5);
                 title.AddComponentParameter(6, "Typo", Typo.h6);
-                // A null contract number counts as a new contract and shows the add title. An
-                // existing contract without a number also shows as "add".
+                // An unsaved contract (Id 0) shows the add title, a stored one the edit title.
                 title.AddAttribute(7, "ChildContent", (RenderFragment)(text =>
-                    text.AddContent(8, SelectedOrNewContract.VertrNr == null
+                    text.AddContent(8, SelectedOrNewContract.Id == 0
                         ? "Vertrag hinzufügen"
                         : "Vertrag bearbeiten " + SelectedOrNewContract.VertrNr)));
                 title.CloseComponent();
