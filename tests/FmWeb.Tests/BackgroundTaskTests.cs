@@ -130,7 +130,7 @@ public class BackgroundTaskTests : TestHost
     }
 
     [Fact]
-    public async Task Start_runs_all_five_tasks_and_the_web_app_outlives_the_one_whose_sql_fails()
+    public async Task Start_runs_all_five_tasks_and_the_converter_logs_the_failure_of_its_sql_and_goes_on()
     {
         var settings = new[] { "ConnectionStrings:FpSystemContext", "ConnectionStrings:TenantContextTemplate", "ExternalServices:FleetApiUrl", "ExternalServices:LicensePortalUrl" }.ToDictionary(k => k, k => Configuration[k]);
         await using var factory = new Microsoft.AspNetCore.Mvc.Testing.WebApplicationFactory<Program>().WithWebHostBuilder(web => web
@@ -141,8 +141,8 @@ public class BackgroundTaskTests : TestHost
         var started = factory.Services.GetServices<IHostedService>().OfType<FmWeb.Blazor.Tasks.BaseTaskRunner>().ToArray();
         Assert.Equal(5, started.Length);
         var converter = started.OfType<FmWeb.Blazor.Tasks.NullableDateTimeToNullDbConverter.NullableDateTimeToNullDbConverter>().Single();
-        await WaitFor(() => converter.ExecuteTask.IsFaulted);
-        await WaitFor(() => Logs().Any(m => m.Contains("syntax error")));
+        await WaitFor(() => Logs().Any(m => m.Contains("near \"DECLARE\": syntax error")));
+        Assert.False(converter.ExecuteTask.IsCompleted);
         Assert.Equal(System.Net.HttpStatusCode.OK, (await client.GetAsync("/")).StatusCode);
         Assert.False(factory.Services.GetRequiredService<IHostApplicationLifetime>().ApplicationStopping.IsCancellationRequested);
     }

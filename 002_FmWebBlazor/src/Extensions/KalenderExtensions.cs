@@ -149,11 +149,12 @@ public static class KalenderExtensions
             !string.IsNullOrWhiteSpace(me.AdditionalDriverIds))
         {
             // AdditionalDriverIds holds a JSON array of driver ids; one rejection mail is queued
-            // and saved per id, in that order.
+            // and saved per id, in that order, and a driver deleted since is skipped.
             var driverIds = JsonConvert.DeserializeObject<List<int>>(me.AdditionalDriverIds);
             foreach (var additionalDriverId in driverIds)
             {
                 var additionalDriver = await tenantDb.Fahrers.FindAsync(additionalDriverId);
+                if (additionalDriver is null) continue;
                 await SendDriverRejectReservationWithAdditionalDriverMail(me.Fuhrpark, me, me.Fahrer,
                     additionalDriver, newState, settings, tenantDb, configuration, tenantId);
             }

@@ -34,6 +34,7 @@ namespace FmWeb.Blazor.Tasks.FleetSync
             {
                 var optionsBuilder = new DbContextOptionsBuilder<SystemDb.FpSystemContext>();
                 optionsBuilder.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
+                systemContext?.Dispose();
                 systemContext = new SystemDb.FpSystemContext(optionsBuilder.Options);
                 taskSetting = new FleetSyncTaskSettings();
                 // Keeps the tenant list empty when no settings row exists.
@@ -49,9 +50,9 @@ namespace FmWeb.Blazor.Tasks.FleetSync
                 if (taskSetting.IsEnabled)
                 {
                     await ProcessFleetInnovcation();
-                    await Task.Delay(TimeSpan.FromMinutes(taskSetting.WaitFor));
+                    await Task.Delay(TimeSpan.FromMinutes(taskSetting.WaitFor), stoppingToken);
                 }
-                await Task.Delay(10000);
+                await Task.Delay(10000, stoppingToken);
             }
         }
 
@@ -86,14 +87,16 @@ namespace FmWeb.Blazor.Tasks.FleetSync
 
                     using (var tenantDb = new Flottenmanager001Context(optionsBuilder1.Options))
                     {
-                        // Saves the delete before inserting, so if the insert fails the tenant is
-                        // left with no records until the next run.
+                        // Saves the delete before inserting, in one transaction, so if the insert
+                        // fails the tenant keeps its records.
+                        await using var transaction = await tenantDb.Database.BeginTransactionAsync();
                         tenantDb.FsFleetControls.RemoveRange(tenantDb.FsFleetControls);
                         await tenantDb.SaveChangesAsync();
                         // All tenants receive the same driver set.
                         var fsData = drivers.Select(CreateEntityFromData).ToArray();
                         await tenantDb.FsFleetControls.AddRangeAsync(fsData);
                         await tenantDb.SaveChangesAsync();
+                        await transaction.CommitAsync();
                     }
                 }
                 await Log(systemContext, LogLevel.Complete, $"FleetInnovation complete", "");

@@ -36,6 +36,7 @@ public class MailTask : BaseTaskRunner
                 builder.UseSqlServer(this.configuration.GetConnectionString(nameof(FpSystemContext)));
                 // A fresh system context is created on each pass, so settings changed in the
                 // database take effect on the next run.
+                this.systemContext?.Dispose();
                 this.systemContext = new FpSystemContext(builder.Options);
 
                 this.taskSetting = new MailTaskSettings();
@@ -147,10 +148,11 @@ public class MailTask : BaseTaskRunner
 
                     // WaitFor is in minutes; when disabled this delay is skipped and only the 10
                     // second pause below applies.
-                    await Task.Delay(TimeSpan.FromMinutes(this.taskSetting.WaitFor));
+                    await Task.Delay(TimeSpan.FromMinutes(this.taskSetting.WaitFor), stoppingToken);
                 }
             }
-            catch (Exception ex)
+            // A shutdown during the wait ends the task and is no failure.
+            catch (Exception ex) when (!stoppingToken.IsCancellationRequested)
             {
                 await this.Log(this.systemContext, LogLevel.Error, ex.Message, ex.StackTrace);
             }

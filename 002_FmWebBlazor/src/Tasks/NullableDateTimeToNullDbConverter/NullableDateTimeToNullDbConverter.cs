@@ -14,16 +14,19 @@ public class NullableDateTimeToNullDbConverter(IConfiguration configuration) : B
             builder1.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
             using (var systemContext = new FpSystemContext(builder1.Options))
             {
-                var mandanten = await systemContext.Mandantens.ToArrayAsync();
-                foreach (var mandant in mandanten)
+                // A failing pass (a tenant database or an update) is logged; the next pass follows.
+                try
                 {
-                    var builder =
-                        new DbContextOptionsBuilder<Flottenmanager001Context>();
-                    builder.UseSqlServer(string.Format(configuration.GetConnectionString("TenantContextTemplate")!,
-                        mandant.Nr!.Value.ToString("000")));
-                    using (var tenantDb = new Flottenmanager001Context(builder.Options))
+                    var mandanten = await systemContext.Mandantens.ToArrayAsync();
+                    foreach (var mandant in mandanten)
                     {
-                        await tenantDb.Database.ExecuteSqlRawAsync(@"DECLARE	curr CURSOR FOR
+                        var builder =
+                            new DbContextOptionsBuilder<Flottenmanager001Context>();
+                        builder.UseSqlServer(string.Format(configuration.GetConnectionString("TenantContextTemplate")!,
+                            mandant.Nr!.Value.ToString("000")));
+                        using (var tenantDb = new Flottenmanager001Context(builder.Options))
+                        {
+                            await tenantDb.Database.ExecuteSqlRawAsync(@"DECLARE	curr CURSOR FOR
                                                 SELECT  'UPDATE ' + QUOTENAME(table_name) + ' SET ' + QUOTENAME(column_name) + ' = null WHERE ' + QUOTENAME(column_name) + ' = ''1753-01-01 00:00:00.000'''
                                                 FROM    information_schema.columns
                                                 WHERE   data_type IN('datetime', 'smalldatetime', 'date') and IS_NULLABLE = 'YES'
@@ -41,11 +44,16 @@ public class NullableDateTimeToNullDbConverter(IConfiguration configuration) : B
                                             END
                                         CLOSE curr
                                         DEALLOCATE curr");
+                        }
                     }
-                }
 
-                await Log(systemContext, Core.Enums.LogLevel.Information, "NullableDateTimeToNullDbConverter complete",
-                    "");
+                    await Log(systemContext, Core.Enums.LogLevel.Information, "NullableDateTimeToNullDbConverter complete",
+                        "");
+                }
+                catch (Exception ex)
+                {
+                    await Log(systemContext, Core.Enums.LogLevel.Failure, ex.Message, ex.StackTrace);
+                }
 
 
                 await Task.Delay(TimeSpan.FromMinutes(60), stoppingToken);
