@@ -484,12 +484,11 @@ public class FpSystemContext : DbContext
             entity.Property(e => e.Status).HasMaxLength(255);
             entity.Property(e => e.StorniertAm).HasColumnType("datetime");
             entity.Property(e => e.StorniertVon).HasMaxLength(36);
-            // decimal(18, 0) keeps no fractional digits, so sums stored through ImportSession are
-            // rounded to whole units by SQL Server, for example 12.75 litres becomes 13;
-            // TdiSession maps the same fields as decimal(18, 8) and keeps 12.75000000.
-            entity.Property(e => e.SumKundeBrutto).HasColumnType("decimal(18, 0)");
-            entity.Property(e => e.SumKundeNetto).HasColumnType("decimal(18, 0)");
-            entity.Property(e => e.SumLiter).HasColumnType("decimal(18, 0)");
+            // decimal(18, 8), as in TdiSession, keeps the fractional litres and cents, for
+            // example 12.75000000.
+            entity.Property(e => e.SumKundeBrutto).HasColumnType("decimal(18, 8)");
+            entity.Property(e => e.SumKundeNetto).HasColumnType("decimal(18, 8)");
+            entity.Property(e => e.SumLiter).HasColumnType("decimal(18, 8)");
         });
 
         modelBuilder.Entity<ImportWarenCode>(entity =>
@@ -1114,10 +1113,9 @@ public class FpSystemContext : DbContext
             entity.Property(e => e.LetzteBetankung).HasColumnType("datetime");
             entity.Property(e => e.Status).HasMaxLength(255);
             entity.Property(e => e.StorniertAm).HasColumnType("datetime");
-            // StorniertVon is capped at 26 characters here, while ErstelltVon in this entity and
-            // StorniertVon in ImportSession allow 36, so a value that fits the other columns can
-            // be rejected or truncated by the database when written to this one.
-            entity.Property(e => e.StorniertVon).HasMaxLength(26);
+            // StorniertVon allows 36 characters, as ErstelltVon in this entity and StorniertVon in
+            // ImportSession do.
+            entity.Property(e => e.StorniertVon).HasMaxLength(36);
             // Eight decimal places leave ten integer digits, so values at or above 10,000,000,000
             // overflow the column.
             entity.Property(e => e.SumKundeBrutto).HasColumnType("decimal(18, 8)");
