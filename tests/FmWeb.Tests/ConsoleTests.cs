@@ -69,6 +69,13 @@ public class ConsoleTests
     [Fact]
     public void Fsearch_writes_the_client_into_the_template_down_column_two_and_along_row_four()
     {
+        // An Id without a row writes nothing, also after the search of another client.
+        Run("search 1\nfsearch 99\ne\n");
+        using (var unchanged = new XLWorkbook(Template))
+        {
+            Assert.True(unchanged.Worksheet(1).Cell(3, 2).IsEmpty());
+        }
+
         var output = Run("fsearch 1\ne\n");
         Assert.Contains("1 Иван Петров", output);
         using var workbook = new XLWorkbook(Template);

@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using Microsoft.Office.Interop.Excel;
 using System.Data.SqlClient;
 
@@ -49,7 +50,8 @@ namespace ClientDB
                 try
                 {
                     Console.Write(">>> ");
-                    command = Console.ReadLine();
+                    // The end of the input counts as the exit command.
+                    command = Console.ReadLine() ?? "e";
 
                     if (command.ToLower().Equals("e"))
                     {
@@ -63,6 +65,13 @@ namespace ClientDB
                         if (dataReader != null)
                         {
                             dataReader.Close();
+                        }
+
+                        // A workbook that no fsearch has saved is closed unchanged, and Excel quits.
+                        if (excel != null)
+                        {
+                            workbook.Close(false);
+                            excel.Quit();
                         }
 
                         break;
@@ -81,12 +90,12 @@ namespace ClientDB
               
 
                     SqlCommand sqlCommand = null;
-                    // The split is on single spaces, so the two spaces in the menu's "search
-                    // <Id>" give an empty second item, and the Id must follow one space.
-                    string[] arrCommand = command.ToLower().Split(' ');
+                    // Empty items are dropped, so the Id may follow one or, as in the menu's
+                    // "search  <Id>", two spaces.
+                    string[] arrCommand = command.ToLower().Split(' ', StringSplitOptions.RemoveEmptyEntries);
                     // Only the first word is checked: any input starting with "select" runs the
-                    // fixed query below, whatever else was typed.
-                    switch (arrCommand[0])
+                    // fixed query below, whatever else was typed; an empty line has none.
+                    switch (arrCommand.FirstOrDefault())
                     {
                         case "select":
                             sqlCommand = new SqlCommand("SELECT * FROM [Clients]", SqlConnection);
@@ -141,8 +150,8 @@ namespace ClientDB
                                     output += new string('-', 30);
 
                                     // The fields keep their values between searches: if no row
-                                    // matches, they still hold the previous client, and fsearch
-                                    // writes those to the sheet.
+                                    // matches, they still hold the previous client, so fsearch
+                                    // writes only when a row was read.
                                     Id = Convert.ToInt32($"{dataReader["Id"]}".ToString());
                                     Name = $"{dataReader["Name"]}";
                                     // BirthDate is read back through its string form, so the
@@ -157,7 +166,7 @@ namespace ClientDB
 
                                 // The first letter alone tells fsearch from search, since both
                                 // reach this branch.
-                                if (arrCommand[0][0] == 'f')
+                                if (arrCommand[0][0] == 'f' && output.Length > 0)
                                 {
                                     // Записываем данные в ячейки
                                     sheet.Cells[3, 2].Value = Id;//Id
