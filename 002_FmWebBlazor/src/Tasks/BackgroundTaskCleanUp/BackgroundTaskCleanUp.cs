@@ -43,13 +43,14 @@ namespace FmWeb.Blazor.Tasks.BackgroundTaskCleanUp
                     await dbContext.Database.ExecuteSqlAsync($"DELETE FROM TaskLogs WHERE CreatedOn < DATE_SUB(CURRENT_DATE, INTERVAL {configuration.GetValue<int>("RemoveLogsAfterDays")} DAY)", cancellationToken: stoppingToken);
                     await Log(dbContext, LogLevel.Complete, $"BackgroundTaskCleanUp complete", "");
                     // Logs are kept for whole days, so one pass a day is enough.
-                    await Task.Delay(TimeSpan.FromDays(1));
+                    await Task.Delay(TimeSpan.FromDays(1), stoppingToken);
                 }
-                catch (Exception ex)
+                // A shutdown during the wait ends the task and is no failure.
+                catch (Exception ex) when (!stoppingToken.IsCancellationRequested)
                 {
                     await Log(dbContext, LogLevel.Failure, ex.Message, ex.StackTrace);
                 }
-                await Task.Delay(10000);
+                await Task.Delay(10000, stoppingToken);
             }
         }
         /// <summary>

@@ -159,7 +159,7 @@ public class MailTask : BaseTaskRunner
 
             // Runs after every pass, including errors, so a failing configuration is retried every
             // 10 seconds instead of spinning.
-            await Task.Delay(10 * 1000);
+            await Task.Delay(10 * 1000, stoppingToken);
         }
     }
 
