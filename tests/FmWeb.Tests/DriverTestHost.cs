@@ -26,5 +26,10 @@ public abstract class DriverTestHost : TestHost
     }
 
     protected static Task Click(IRenderedComponent<DriverLayout> layout, string button) =>
-        ClickOn(layout, "button", b => b.TextContent.Trim() == button && !b.HasAttribute("disabled"));
+        ClickOn(layout, "button", b => IsEnabled(b, button));
+
+    /// <summary>Whether the layout shows an enabled button with that text.</summary>
+    protected static bool CanClick(IRenderedComponent<DriverLayout> layout, string button) => layout.FindAll("button").Any(b => IsEnabled(b, button));
+
+    private static bool IsEnabled(AngleSharp.Dom.IElement b, string button) => b.TextContent.Trim() == button && !b.HasAttribute("disabled");
 }

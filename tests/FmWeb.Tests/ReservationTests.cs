@@ -66,9 +66,6 @@ public class ReservationTests : DriverTestHost
         layout.WaitForAssertion(() => Assert.Single(broadcasts));
     }
 
-    private static bool CanGoOn(IRenderedComponent<FmWeb.Blazor.Shared.Drivers.DriverLayout> layout) =>
-        layout.FindAll("button").Any(b => b.TextContent.Trim() == "Weiter" && !b.HasAttribute("disabled"));
-
     [Fact]
     public async Task Changed_trip_data_drop_the_chosen_ride_or_vehicle_that_no_longer_fits()
     {
@@ -79,7 +76,7 @@ public class ReservationTests : DriverTestHost
         FillTripData(layout, "Berlin");
         // Without a passenger count the first step is not complete.
         Input(layout, "Anzahl Mitfahrer", "");
-        layout.WaitForAssertion(() => Assert.False(CanGoOn(layout)));
+        layout.WaitForAssertion(() => Assert.False(CanClick(layout, "Weiter")));
         Input(layout, "Anzahl Mitfahrer", "0");
         await Click(layout, "Weiter");
         await ClickOn(layout, ".sf-grid-row", r => r.TextContent.Contains("Erika Chefin"));
@@ -96,7 +93,7 @@ public class ReservationTests : DriverTestHost
         Input(layout, "Endzeit:", Start.AddDays(1).AddHours(3).ToString("yyyy-MM-ddTHH:mm"));
         await Click(layout, "Weiter");
         layout.WaitForAssertion(() => Assert.Equal(new[] { "HH-101", "HH-103" }, layout.FindAll(".sf-grid-row b").Select(b => b.TextContent)));
-        Assert.False(CanGoOn(layout));
+        Assert.False(CanClick(layout, "Weiter"));
         await ClickOn(layout, ".sf-grid-row", r => r.TextContent.Contains("HH-101"));
         await Click(layout, "Weiter");
         await Click(layout, "Fahrzeug reservieren");
@@ -166,7 +163,7 @@ public class ReservationTests : DriverTestHost
         FillTripData(layout, "Lübeck");
         // Without an end time the first step is not complete.
         Input(layout, "Endzeit:", "");
-        layout.WaitForAssertion(() => Assert.False(CanGoOn(layout)));
+        layout.WaitForAssertion(() => Assert.False(CanClick(layout, "Weiter")));
         Input(layout, "Endzeit:", Start.AddHours(3).ToString("yyyy-MM-ddTHH:mm"));
         await Click(layout, "Weiter");
         if (drivingService)

@@ -109,7 +109,7 @@ public class SignInTests : TestHost
         page.WaitForAssertion(() => Assert.Single(page.FindAll("select")));
         Assert.Empty(page.FindAll("button"));
 
-        // A driver without first name signs in with the initial of the name.
+        // A driver without first name signs in.
         TenantDb.Fahrers.Add(new Fahrer { Id = 3, Name = "Ohne", Kennwort = "ohne" });
         TenantDb.SaveChanges();
         Assert.True(await Services.GetRequiredService<CustomAuthStateProvider>().ValidateDriverLogin(1, 3, "ohne"));

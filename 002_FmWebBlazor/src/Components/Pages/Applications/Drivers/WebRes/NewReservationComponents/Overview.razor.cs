@@ -509,7 +509,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
 
             // Unlike ReserveUserVehicle, the broadcast runs without a try block. It is skipped
             // when no layout or connected hub is available; it does not start the connection.
-            if (DriverLayout != null && DriverLayout.NewReservationHub != null && DriverLayout.NewReservationHub.State == HubConnectionState.Connected)
+            if (DriverLayout?.NewReservationHub?.State == HubConnectionState.Connected)
             {
                 await DriverLayout.NewReservationHub.SendAsync("Broadcast", $"Eine neue Reservierung von {DriverIdentity.DisplayName} ist eingegangen.");
             }
@@ -712,7 +712,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Drivers.WebRes.NewReservati
             Toast.ShowSuccess("Die Reservierung ist erfolgreich eingegangen.");
 
             // The request is saved; a hub that is not connected skips the broadcast.
-            if (DriverLayout != null && DriverLayout.NewReservationHub != null && DriverLayout.NewReservationHub.State == HubConnectionState.Connected)
+            if (DriverLayout?.NewReservationHub?.State == HubConnectionState.Connected)
             {
                 await DriverLayout.NewReservationHub.SendAsync("Broadcast", $"Eine neue Reservierung von {DriverIdentity.DisplayName} ist eingegangen.");
             }
