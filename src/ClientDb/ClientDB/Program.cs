@@ -152,11 +152,11 @@ namespace ClientDB
                                     // The fields keep their values between searches: if no row
                                     // matches, they still hold the previous client, so fsearch
                                     // writes only when a row was read.
-                                    Id = Convert.ToInt32($"{dataReader["Id"]}".ToString());
+                                    Id = Convert.ToInt32($"{dataReader["Id"]}");
                                     Name = $"{dataReader["Name"]}";
                                     // BirthDate is read back through its string form, so the
                                     // conversion depends on the current culture's date format.
-                                    BirthDate = Convert.ToDateTime($"{dataReader["BirthDate"]}".ToString());
+                                    BirthDate = Convert.ToDateTime($"{dataReader["BirthDate"]}");
                                     PhoneNumber = $"{dataReader["PhoneNumber"]}";
                                     Address = $"{dataReader["Address"]}";
                                     SocialNumber = $"{dataReader["SocialNumber"]}";
