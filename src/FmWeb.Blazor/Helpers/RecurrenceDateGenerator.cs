@@ -27,8 +27,7 @@ namespace FmWeb.Blazor.Helpers
 
             // Passes no range, no exclusions and no maximum, so the rule's COUNT applies, or 43
             // occurrences when the rule has none.
-            IEnumerable<DateTime> Recurrence = GetRecurrenceDateCollection(RRule, RecStartDate, null, null, null, null);
-            return Recurrence;
+            return GetRecurrenceDateCollection(RRule, RecStartDate, null, null, null, null);
         }
 
         /// <summary>

@@ -1,19 +1,17 @@
 using System;
-using System.Globalization;
 
 namespace FmWeb.Blazor.Helpers
 {
     public class ScheduleUtils
     {
         /// <summary>
-        /// Returns the given weekday (0 = Sunday) on or before date, 0 to 6 days back. The FirstDay
-        /// term is zero, so day is never positive.
+        /// Returns the given weekday (0 = Sunday) on or before date, 0 to 6 days back; day is never
+        /// positive.
         /// </summary>
         internal static DateTime GetWeekFirstDate(DateTime date, double firstDayOfWeek)
         {
-            double day = (firstDayOfWeek - (int)date.DayOfWeek + ((int)CalendarWeekRule.FirstDay - 7)) % 7;
-            DateTime weekStartDate = date.AddDays(day);
-            return weekStartDate;
+            double day = (firstDayOfWeek - (int)date.DayOfWeek - 7) % 7;
+            return date.AddDays(day);
         }
 
         internal static DateTime FirstDateOfMonth(DateTime date)

@@ -19,17 +19,15 @@ namespace FmWeb.Blazor.Helpers
             Konfiguration webresSettingsEntity = await context.Konfigurations.FirstOrDefaultAsync(x => x.Key == webresSettingsKey);
             if (webresSettingsEntity == null)
             {
-                var settings = new Models.WebRes.WebResSettings()
+                return new Models.WebRes.WebResSettings()
                 {
                     VehicleSelectionType = Models.WebRes.VehicleSelectionType.User,
                     CanAppendAppointment = false,
                 };
-                return settings;
             }
             // If the stored value is JSON null, the result is null. Properties absent from the
             // JSON keep their class defaults, not the ones set above.
-            var webresSettings = JsonConvert.DeserializeObject<Models.WebRes.WebResSettings>(webresSettingsEntity.Value);
-            return webresSettings;
+            return JsonConvert.DeserializeObject<Models.WebRes.WebResSettings>(webresSettingsEntity.Value);
         }
 
         public static async Task<FmWeb.Blazor.Models.FmSettings> GetFmSettings(SystemDb.FpSystemContext context)
@@ -39,14 +37,12 @@ namespace FmWeb.Blazor.Helpers
             SystemDb.Konfiguration settingsEntity = await context.Konfigurations.FirstOrDefaultAsync(x => x.Key == settingsKey);
             if (settingsEntity == null)
             {
-                var settings = new FmSettings()
+                return new FmSettings()
                 {
                     ShowOnlyAllowedDataToUser = false,
                 };
-                return settings;
             }
-            var fmSettings = JsonConvert.DeserializeObject<FmSettings>(settingsEntity.Value);
-            return fmSettings;
+            return JsonConvert.DeserializeObject<FmSettings>(settingsEntity.Value);
         }
     }
 }

@@ -18,8 +18,7 @@ namespace FmWeb.Blazor.Helpers
         /// </summary>
         public static async Task<IEnumerable<int>> GetAllAllowedLocationIdsForUser(SystemDb.FpSystemContext systemContext, int tenantId, int userId)
         {
-            int[] allowedLocationIds = await systemContext.BenutzerStandortes.Where(x => x.IdBenutzer == userId && x.IdMandant == tenantId).Select(x => x.IdStandort).ToArrayAsync();
-            return allowedLocationIds;
+            return await systemContext.BenutzerStandortes.Where(x => x.IdBenutzer == userId && x.IdMandant == tenantId).Select(x => x.IdStandort).ToArrayAsync();
         }
     }
 }

@@ -19,24 +19,23 @@ namespace FmWeb.Blazor.Tasks.FleetSync
             JObject jsonObj = JObject.Parse(json);
             // A missing fleetinnovation or getdrivers token makes SelectToken return null and the
             // next call throw.
-            var test = jsonObj.SelectToken(".fleetinnovation").SelectToken(".getdrivers");
-            var objArray2 = test.Children();
-            foreach (var driverChildNode in objArray2)
+            var driverNodes = jsonObj.SelectToken(".fleetinnovation").SelectToken(".getdrivers");
+            foreach (var driverChildNode in driverNodes.Children())
             {
                 // Each driver node's first child holds the field values, and each value is the
                 // First of its field.
                 var driverValues = driverChildNode.First.Children().ToArray();
                 //2025-07-05
                 //9999-07-15
-                var check_first = driverValues[7].First.Value<string>().Split('-');
+                var checkFirstParts = driverValues[7].First.Value<string>().Split('-');
                 // Dates come as "yyyy-MM-dd"; a year of "0000" means no date and maps to
                 // DateTime.MinValue, e.g. "0000-00-00" becomes MinValue while "2025-07-05" becomes
                 // 5 July 2025.
-                var checkFirst = check_first[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(check_first[0]), Convert.ToInt32(check_first[1]), Convert.ToInt32(check_first[2]));
-                var check_next = driverValues[8].First.Value<string>().Split('-');
-                var checkNext = check_next[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(check_next[0]), Convert.ToInt32(check_next[1]), Convert.ToInt32(check_next[2]));
-                var check_last = driverValues[9].First.Value<string>().Split('-');
-                var checkLast = check_last[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(check_last[0]), Convert.ToInt32(check_last[1]), Convert.ToInt32(check_last[2]));
+                var checkFirst = checkFirstParts[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(checkFirstParts[0]), Convert.ToInt32(checkFirstParts[1]), Convert.ToInt32(checkFirstParts[2]));
+                var checkNextParts = driverValues[8].First.Value<string>().Split('-');
+                var checkNext = checkNextParts[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(checkNextParts[0]), Convert.ToInt32(checkNextParts[1]), Convert.ToInt32(checkNextParts[2]));
+                var checkLastParts = driverValues[9].First.Value<string>().Split('-');
+                var checkLast = checkLastParts[0] == "0000" ? DateTime.MinValue : new DateTime(Convert.ToInt32(checkLastParts[0]), Convert.ToInt32(checkLastParts[1]), Convert.ToInt32(checkLastParts[2]));
                 drivers.Add(new FleetSyncFahrer
                 {
                     DID = driverValues[0].First.Value<string>(),

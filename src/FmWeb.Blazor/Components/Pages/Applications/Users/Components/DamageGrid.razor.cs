@@ -484,8 +484,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Components
                         // FindAsync returns the entity the context already tracks, if there is
                         // one. SaveChangesAsync then writes the edits without a separate Update
                         // call, and it returns null if the row no longer exists.
-                        var x = await TenantDb.Schaedens.FindAsync(args.Data.Id);
-                        DamageAddOrEdit = x;
+                        DamageAddOrEdit = await TenantDb.Schaedens.FindAsync(args.Data.Id);
                     }
                     showDamageAddOrEdit = true;
                     // Cancelling the grid action stops Syncfusion's built-in edit dialog from

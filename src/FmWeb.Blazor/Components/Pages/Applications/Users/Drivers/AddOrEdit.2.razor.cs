@@ -59,12 +59,12 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Drivers
             // dialogs get their own context.
             TenantDb = GetNewTenantDbContext("AddOrEdit");
             
-            var ffb = await TenantDb.Kostenstellens.OrderBy(x => x.Bezeichnung).ToArrayAsync();
-            CostCentresDropdownValues = ffb.Select(x => new DropdownSelectItem { DisplayText = x.Bezeichnung.Trim(), Value = x.Id })
+            var costCentres = await TenantDb.Kostenstellens.OrderBy(x => x.Bezeichnung).ToArrayAsync();
+            CostCentresDropdownValues = costCentres.Select(x => new DropdownSelectItem { DisplayText = x.Bezeichnung.Trim(), Value = x.Id })
                 .ToArray();
 
-            var tmp = await TenantDb.Standorts.OrderBy(x => x.Bezeichnung).ToArrayAsync();
-            LocationDropdownValues = tmp.Select(x => new DropdownSelectItem { DisplayText = x.Bezeichnung.Trim(), Value = x.Id })
+            var locations = await TenantDb.Standorts.OrderBy(x => x.Bezeichnung).ToArrayAsync();
+            LocationDropdownValues = locations.Select(x => new DropdownSelectItem { DisplayText = x.Bezeichnung.Trim(), Value = x.Id })
                 .ToArray();
 
             if (DriverId != 0)

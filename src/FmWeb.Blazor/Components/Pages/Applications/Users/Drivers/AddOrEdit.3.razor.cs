@@ -132,8 +132,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
                 }
                 else
                 {
-                    Strafmandate? tmp = await innerTenantDb.Strafmandates.FindAsync(args.Data.Id);
-                    PenaltyToEdit = tmp;
+                    PenaltyToEdit = await innerTenantDb.Strafmandates.FindAsync(args.Data.Id);
                 }
 
                 await StartPenaltyDialog();

@@ -336,7 +336,7 @@ protected override async Task OnInitializedAsync()
 		// other outcome leaves the data as it was.
 		if (!result.Canceled)
 		{
-			if ((bool)result.Data == true)
+			if ((bool)result.Data)
 			{
 				// The entity is read again by Id through this context before it is removed, so
 				// Remove and SaveChanges work on the instance this context tracks.

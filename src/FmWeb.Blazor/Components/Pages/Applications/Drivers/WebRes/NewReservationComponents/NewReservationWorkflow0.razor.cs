@@ -210,7 +210,7 @@ public class NewReservationWorkflow0 : DriverIdentityComponentBase
                     detailsBuilder.AddContent(5, vehicle.Modelle?.Bezeichnung);
                     detailsBuilder.AddMarkupContent(6, "<br>");
                     detailsBuilder.AddContent(7, "KM-Stand:");
-                    detailsBuilder.AddContent(8, (object)vehicle.Fuhrpark.AktKm);
+                    detailsBuilder.AddContent(8, vehicle.Fuhrpark.AktKm);
                 });
                 AddGridColumn(columnsBuilder, 1, "AutomatikGetriebe", "Automatik?", context => iconBuilder =>
                 {
@@ -270,7 +270,7 @@ public class NewReservationWorkflow0 : DriverIdentityComponentBase
         builder.OpenComponent<MudTabPanel>(0);
         builder.AddComponentParameter(1, "Disabled", true);
         builder.AddComponentParameter(2, "Text", text);
-        builder.AddComponentParameter(3, "ID", (object)id);
+        builder.AddComponentParameter(3, "ID", id);
         builder.AddComponentParameter(4, "ChildContent", content);
         builder.CloseComponent();
         builder.CloseRegion();

@@ -86,7 +86,7 @@ public class InsuranceHistoryDialog : ComponentBase
             gridContent.AddComponentParameter(30, "PageCount", 10);
             // PageSizes is passed boxed as a bool, so the grid shows its default page-size
             // dropdown rather than a fixed list of sizes.
-            gridContent.AddComponentParameter(31, "PageSizes", (object)true);
+            gridContent.AddComponentParameter(31, "PageSizes", true);
             gridContent.CloseComponent();
 
             gridContent.OpenComponent<GridColumns>(33);
