@@ -41,7 +41,7 @@ namespace FmWeb.Blazor.Tasks.BackgroundTaskCleanUp
                     // ExecuteSqlAsync, not pasted into the SQL text; RemoveLogsAfterDays reads as
                     // 0 when it is not configured.
                     await dbContext.Database.ExecuteSqlAsync($"DELETE FROM TaskLogs WHERE CreatedOn < DATE_SUB(CURRENT_DATE, INTERVAL {configuration.GetValue<int>("RemoveLogsAfterDays")} DAY)", cancellationToken: stoppingToken);
-                    await Log(dbContext, LogLevel.Complete, $"BackgroundTaskCleanUp complete", "");
+                    await Log(dbContext, LogLevel.Complete, "BackgroundTaskCleanUp complete", "");
                     // Logs are kept for whole days, so one pass a day is enough.
                     await Task.Delay(TimeSpan.FromDays(1), stoppingToken);
                 }

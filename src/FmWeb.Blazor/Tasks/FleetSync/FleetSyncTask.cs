@@ -99,7 +99,7 @@ namespace FmWeb.Blazor.Tasks.FleetSync
                         await transaction.CommitAsync();
                     }
                 }
-                await Log(systemContext, LogLevel.Complete, $"FleetInnovation complete", "");
+                await Log(systemContext, LogLevel.Complete, "FleetInnovation complete", "");
             }
             catch (Exception ex)
             {

@@ -144,7 +144,7 @@ public class MailTask : BaseTaskRunner
                         }
                     }
 
-                    await this.Log(this.systemContext, LogLevel.Info, $"MailTask complete", "");
+                    await this.Log(this.systemContext, LogLevel.Info, "MailTask complete", "");
 
                     // WaitFor is in minutes; when disabled this delay is skipped and only the 10
                     // second pause below applies.

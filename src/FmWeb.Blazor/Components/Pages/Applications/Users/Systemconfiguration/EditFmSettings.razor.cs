@@ -132,7 +132,7 @@ public class EditFmSettings : UserIdentityComponentBase
         
         // Reached only when both saves succeed; an exception skips the toast and leaves the page
         // as it is.
-        Toast.ShowSuccess($"Die Einstellungen wurden erfolgreich gespeichert..");
+        Toast.ShowSuccess("Die Einstellungen wurden erfolgreich gespeichert..");
         
         
     }

@@ -58,12 +58,12 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
         /// <summary>
         ///     Base Tabs.
         /// </summary>
-        public MudTabs SfTab = default!;
+        public MudTabs BaseTabs = default!;
         
         /// <summary>
-        ///     Maintance Tabs.
+        ///     Maintenance Tabs.
         /// </summary>
-        public MudTabs SfMaintanceTab = default!;
+        public MudTabs MaintenanceTabs = default!;
 
         /// <summary>
         ///     Maintance Cost Type.

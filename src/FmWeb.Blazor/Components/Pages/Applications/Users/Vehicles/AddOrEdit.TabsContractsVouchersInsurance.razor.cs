@@ -27,7 +27,7 @@ public partial class AddOrEdit : UserIdentityComponentBase
     public async Task OnTabSelected()
     {
         TenantDb = GetNewTenantDbContext(nameof(AddOrEdit));
-        switch (SfTab.ActivePanelIndex)
+        switch (BaseTabs.ActivePanelIndex)
         {
             // Belege Tab
             case 3:

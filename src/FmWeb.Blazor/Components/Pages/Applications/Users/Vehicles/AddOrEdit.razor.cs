@@ -161,7 +161,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.Vehicles
         public void goToContracts()
         {
             // Panel index 1 must stay the contracts tab when tabs are reordered.
-            SfTab.ActivatePanel(1, true);
+            BaseTabs.ActivatePanel(1, true);
         }
     }
 }
