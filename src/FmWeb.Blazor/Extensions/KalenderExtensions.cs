@@ -224,12 +224,12 @@ public static class KalenderExtensions
 
         var icalEvent = CreateICal(kalender);
 
-        var calender = new Ical.Net.Calendar();
+        var calendar = new Ical.Net.Calendar();
 
-        calender.Events.Add(icalEvent);
+        calendar.Events.Add(icalEvent);
 
         var serializer = new CalendarSerializer();
-        var serializedCalendar = serializer.SerializeToString(calender);
+        var serializedCalendar = serializer.SerializeToString(calendar);
 
         // The invite is attached as UTF-8 bytes under the file name Termin.ics.
         var bytes = System.Text.Encoding.UTF8.GetBytes(serializedCalendar);

@@ -46,8 +46,8 @@ public partial class UserLayout
                 return;
             }
 
-            var aState = await AuthStat;
-            var principal = aState.User;
+            var authState = await AuthStat;
+            var principal = authState.User;
             // Only a UserIdentity counts; any other identity on the principal leaves the user
             // signed out here.
             var identity = principal.Identities.FirstOrDefault(x => x is UserIdentity);

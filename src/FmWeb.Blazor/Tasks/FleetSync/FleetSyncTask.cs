@@ -80,12 +80,12 @@ namespace FmWeb.Blazor.Tasks.FleetSync
                 foreach (var tenantId in taskSetting.SendMailForTenantIds)
                 {
                     var tenant = await systemContext.Mandantens.FirstAsync(x=> x.Kartnr == tenantId);
-                    var optionsBuilder1 = new DbContextOptionsBuilder<Flottenmanager001Context>();
+                    var tenantOptionsBuilder = new DbContextOptionsBuilder<Flottenmanager001Context>();
                     // The tenant number is padded to three digits, so tenant 7 fills the template
                     // with "007".
-                    optionsBuilder1.UseSqlServer(string.Format(configuration.GetConnectionString("TenantContextTemplate"), tenant.Nr.Value.ToString("000")));
+                    tenantOptionsBuilder.UseSqlServer(string.Format(configuration.GetConnectionString("TenantContextTemplate"), tenant.Nr.Value.ToString("000")));
 
-                    using (var tenantDb = new Flottenmanager001Context(optionsBuilder1.Options))
+                    using (var tenantDb = new Flottenmanager001Context(tenantOptionsBuilder.Options))
                     {
                         // Saves the delete before inserting, in one transaction, so if the insert
                         // fails the tenant keeps its records.

@@ -64,12 +64,12 @@ public class MailTask : BaseTaskRunner
                         // outer catch then logs it and the remaining tenants are skipped for this
                         // pass.
                         var mandant = await this.systemContext.Mandantens.FirstAsync(x => x.Kartnr == tenantId);
-                        var builderFM = new DbContextOptionsBuilder<Flottenmanager001Context>();
+                        var tenantOptionsBuilder = new DbContextOptionsBuilder<Flottenmanager001Context>();
                         // The tenant number is padded to three digits for the connection string
                         // template, e.g. Nr 7 gives "007".
-                        builderFM.UseSqlServer(string.Format(this.configuration.GetConnectionString("TenantContextTemplate"), mandant.Nr.Value.ToString("000")));
+                        tenantOptionsBuilder.UseSqlServer(string.Format(this.configuration.GetConnectionString("TenantContextTemplate"), mandant.Nr.Value.ToString("000")));
 
-                        using (var flottenmanager001Context = new Flottenmanager001Context(builderFM.Options))
+                        using (var flottenmanager001Context = new Flottenmanager001Context(tenantOptionsBuilder.Options))
                         {
                             var mails = await flottenmanager001Context.Emails.Where(x => x.Status == 0).ToArrayAsync();
                             if (mails.Length > 0)

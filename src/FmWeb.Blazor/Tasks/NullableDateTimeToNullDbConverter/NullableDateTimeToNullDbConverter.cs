@@ -10,9 +10,9 @@ public class NullableDateTimeToNullDbConverter(IConfiguration configuration) : B
     {
         while (!stoppingToken.IsCancellationRequested)
         {
-            var builder1 = new DbContextOptionsBuilder<FpSystemContext>();
-            builder1.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
-            using (var systemContext = new FpSystemContext(builder1.Options))
+            var optionsBuilder = new DbContextOptionsBuilder<FpSystemContext>();
+            optionsBuilder.UseSqlServer(configuration.GetConnectionString("FpSystemContext"));
+            using (var systemContext = new FpSystemContext(optionsBuilder.Options))
             {
                 // A failing pass (a tenant database or an update) is logged; the next pass follows.
                 try

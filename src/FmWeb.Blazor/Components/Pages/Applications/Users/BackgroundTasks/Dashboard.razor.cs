@@ -42,10 +42,10 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.BackgroundTasks
                 // Kept as an unmaterialized query, so the grid's paging, sorting and filtering run
                 // against the TaskLogs set itself.
                 taskLogs = base.FpSystemContext.TaskLogs;
-                var mandans =  await base.FpSystemContext.Mandantens.OrderBy(x => x.Bezeichnung).ToArrayAsync();
+                var tenants =  await base.FpSystemContext.Mandantens.OrderBy(x => x.Bezeichnung).ToArrayAsync();
                 // Tenants are identified by Kartnr, so SendMailForTenantIds in both the mail and
                 // FleetSync settings holds Kartnr values rather than row keys.
-                TenantDropdownSelection = mandans.Select(x => new DropdownSelectItem() { DisplayText = x.Bezeichnung, Value = x.Kartnr }).ToArray();
+                TenantDropdownSelection = tenants.Select(x => new DropdownSelectItem() { DisplayText = x.Bezeichnung, Value = x.Kartnr }).ToArray();
 
                 licenseTaskSettings = await LoadLicenseTaskSettings();
                 mailTaskSettings = await LoadMailTaskSettings();
@@ -215,10 +215,10 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.BackgroundTasks
             // The getdrivers call is only used to probe the credentials; its driver data isn't
             // read.
             request.AddQueryParameter("getdrivers", "");
-            var reponse = await client.GetAsync(request);
+            var response = await client.GetAsync(request);
             // Only this exact text in the response marks the login as invalid. Any other reply,
             // including an unrelated error page, sets FleetsyncIsValid to true.
-            this.FleetsyncIsValid = !reponse.Content.Contains("Benutzer nicht authorisiert");
+            this.FleetsyncIsValid = !response.Content.Contains("Benutzer nicht authorisiert");
 
             if (!this.FleetsyncIsValid)
             {

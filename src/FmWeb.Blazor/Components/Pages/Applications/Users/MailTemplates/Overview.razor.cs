@@ -255,7 +255,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
         private async Task LoadMailTemplates()
         {
             // get all email templates
-            var mailTemplates10 = await _tenantDb.EmailVorlagens
+            var mailTemplatesWebRes = await _tenantDb.EmailVorlagens
                 .Where(x => x.Bereich == 10)
                 .Select(x => new EmailVorlagen
                 {
@@ -269,7 +269,7 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
                 .ToListAsync();
             
             // set mail templates webres
-            MailTemplatesWebRes = mailTemplates10;
+            MailTemplatesWebRes = mailTemplatesWebRes;
             
             // get all email templates
             var mailTemplatesFlotte = await _tenantDb.EmailVorlagens
