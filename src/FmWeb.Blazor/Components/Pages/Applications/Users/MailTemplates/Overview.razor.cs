@@ -254,8 +254,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
         /// </summary>
         private async Task LoadMailTemplates()
         {
-            // get all email templates
-            var mailTemplatesWebRes = await _tenantDb.EmailVorlagens
+            // get the webres mail templates
+            MailTemplatesWebRes = await _tenantDb.EmailVorlagens
                 .Where(x => x.Bereich == 10)
                 .Select(x => new EmailVorlagen
                 {
@@ -268,11 +268,8 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
                 })
                 .ToListAsync();
             
-            // set mail templates webres
-            MailTemplatesWebRes = mailTemplatesWebRes;
-            
-            // get all email templates
-            var mailTemplatesFlotte = await _tenantDb.EmailVorlagens
+            // get the flottenmanagement mail templates
+            MailTemplatesFlottenmanager = await _tenantDb.EmailVorlagens
                 .Where(x => x.Bereich != 10)
                 .Select(x => new EmailVorlagen
                 {
@@ -284,9 +281,6 @@ namespace FmWeb.Blazor.Components.Pages.Applications.Users.MailTemplates
                     Typ = x.Typ
                 })
                 .ToListAsync();
-                
-            // set mail templates flottenmanagement
-            MailTemplatesFlottenmanager = mailTemplatesFlotte;
         }
         
         /// <summary>
